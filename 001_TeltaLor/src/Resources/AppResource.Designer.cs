@@ -977,5 +977,71 @@ namespace TeltaLor.Resources {
                 return ResourceManager.GetString("YouHaveNoNotifications", resourceCulture);
             }
         }
+        
+        internal static string Average {
+            get {
+                return ResourceManager.GetString("Average", resourceCulture);
+            }
+        }
+        
+        internal static string CurrentExport {
+            get {
+                return ResourceManager.GetString("CurrentExport", resourceCulture);
+            }
+        }
+        
+        internal static string CurrentImport {
+            get {
+                return ResourceManager.GetString("CurrentImport", resourceCulture);
+            }
+        }
+        
+        internal static string DayToNowExport {
+            get {
+                return ResourceManager.GetString("DayToNowExport", resourceCulture);
+            }
+        }
+        
+        internal static string DayToNowImport {
+            get {
+                return ResourceManager.GetString("DayToNowImport", resourceCulture);
+            }
+        }
+        
+        internal static string ExportFromGrid {
+            get {
+                return ResourceManager.GetString("ExportFromGrid", resourceCulture);
+            }
+        }
+        
+        internal static string ExportToGrid {
+            get {
+                return ResourceManager.GetString("ExportToGrid", resourceCulture);
+            }
+        }
+        
+        internal static string Idle {
+            get {
+                return ResourceManager.GetString("Idle", resourceCulture);
+            }
+        }
+        
+        internal static string Temp_RequestingThermostatSchedule_ErrorRetrieved {
+            get {
+                return ResourceManager.GetString("Temp_RequestingThermostatSchedule_ErrorRetrieved", resourceCulture);
+            }
+        }
+        
+        internal static string WholeHomeExports {
+            get {
+                return ResourceManager.GetString("WholeHomeExports", resourceCulture);
+            }
+        }
+        
+        internal static string WholeHomeImports {
+            get {
+                return ResourceManager.GetString("WholeHomeImports", resourceCulture);
+            }
+        }
     }
 }

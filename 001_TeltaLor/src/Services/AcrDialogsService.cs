@@ -53,6 +53,16 @@ namespace TeltaLor.Services
             return innerDialogService.ConfirmAsync(message, title, AppResource.Confirm, null, cancelToken);
         }
 
+        public void ShowLoading(string title = null)
+        {
+            innerDialogService.ShowLoading(title);
+        }
+
+        public void HideLoading()
+        {
+            innerDialogService.HideLoading();
+        }
+
         /// <summary>
         /// Message must not be null, since Trim is called on it. A blank message after trimming
         /// falls back to the generic success or failure text.

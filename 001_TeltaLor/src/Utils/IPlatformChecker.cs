@@ -1,0 +1,10 @@
+namespace TeltaLor.Utils
+{
+    /// <summary>
+    /// Names the push platform of the running device.
+    /// </summary>
+    public interface IPlatformChecker
+    {
+        string GetCurrentPlatform();
+    }
+}
