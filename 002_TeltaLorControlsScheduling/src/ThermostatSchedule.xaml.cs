@@ -40,9 +40,9 @@ namespace TeltaLor.Controls.Scheduling
 		private readonly SKPaint headerLabelBrush = new SKPaint
 		{
 			Color = SKColors.White,
-			TextSize = (float)headerLabelSize,
 			IsAntialias = true
 		};
+		private readonly SKFont headerLabelFont = new SKFont { Size = (float)headerLabelSize };
 
 		private readonly SKPaint tickBrush = new SKPaint
 		{
@@ -176,8 +176,8 @@ namespace TeltaLor.Controls.Scheduling
 		                              float topPadding)
 		{
 			var textBounds = new SKRect();
-			headerLabelBrush.MeasureText("0",
-			                             ref textBounds);
+			headerLabelFont.MeasureText("0",
+			                            out textBounds, headerLabelBrush);
 			var textTop = topPadding + textBounds.Height;
 
 			// The bound is inclusive, so NumberOfTicks + 1 lines are drawn. With the default of 48
@@ -211,18 +211,15 @@ namespace TeltaLor.Controls.Scheduling
 				// at the canvas edge. The last label reads "0:00" because the day wraps around.
 				if (i == 0)
 				{
-					headerLabelBrush.TextAlign = SKTextAlign.Left;
-					canvas.DrawText($"{i}:00", textPoint, headerLabelBrush);
+					canvas.DrawText($"{i}:00", textPoint, SKTextAlign.Left, headerLabelFont, headerLabelBrush);
 				}
 				else if (i == NumberOfTicks)
 				{
-					headerLabelBrush.TextAlign = SKTextAlign.Right;
-					canvas.DrawText("0:00", textPoint, headerLabelBrush);
+					canvas.DrawText("0:00", textPoint, SKTextAlign.Right, headerLabelFont, headerLabelBrush);
 				}
 				else if (i % 8 == 0)
 				{
-					headerLabelBrush.TextAlign = SKTextAlign.Center;
-					canvas.DrawText($"{i/2}:00", textPoint, headerLabelBrush);
+					canvas.DrawText($"{i/2}:00", textPoint, SKTextAlign.Center, headerLabelFont, headerLabelBrush);
 				}
 			}
 		}

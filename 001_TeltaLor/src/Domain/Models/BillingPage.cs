@@ -1,0 +1,18 @@
+namespace TeltaLor.Domain.Models
+{
+    /// <summary>
+    /// Costs in dollars: month to date, this month's estimate, last month, and the savings.
+    /// </summary>
+    public class BillingPage
+    {
+        public string[][] PopupText { get; set; }
+        public double MonthToDateUsage { get; set; }
+        public double MonthToDateDemand { get; set; }
+        public double SavingsMonthToDate { get; set; }
+        public double SavingsLastMonth { get; set; }
+        public double ThisMonthsCostsUsage { get; set; }
+        public double ThisMonthsCostsDemand { get; set; }
+        public double LastMonthsCostsUsage { get; set; }
+        public double LastMonthsCostsDemand { get; set; }
+    }
+}
