@@ -1,7 +1,8 @@
+using Microsoft.Extensions.DependencyInjection;
 using Shiny;
-using Shiny.Logging;
 using Shiny.Notifications;
 using Shiny.Push;
+using TeltaLor.Notifications;
 using Xamarin.Forms.PlatformConfiguration;
 
 namespace TeltaLor
@@ -14,6 +15,12 @@ namespace TeltaLor
         /// </summary>
         const string HubName = "appnotificationhub";
         const string ConnectionString = "Endpoint=sb://notifications.servicebus.example/;SharedAccessKeyName=DefaultListenSharedAccessSignature;SharedAccessKey=<shared-access-key>";
+
+        public override void ConfigureServices(IServiceCollection services)
+        {
+            services.UsePush<PushDelegate>();
+            ConfigureAndroidNotifications();
+        }
 
         private static void ConfigureAndroidNotifications()
         {

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using TeltaLor.Analytics;
 using TeltaLor.Authentication;
 using TeltaLor.Controls;
 using TeltaLor.Domain.Models;

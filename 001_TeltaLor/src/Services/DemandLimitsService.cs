@@ -1,7 +1,6 @@
 using DynamicData;
 using TeltaLor.Abstractions;
 using TeltaLor.Authentication;
-using TeltaLor.CloudProxy.Services.Push;
 using TeltaLor.Data;
 using TeltaLor.Domain.Models;
 using TeltaLor.ViewModels.Entities;

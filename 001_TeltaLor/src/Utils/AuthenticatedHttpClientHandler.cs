@@ -1,6 +1,5 @@
 using TeltaLor.Abstractions;
 using TeltaLor.Authentication;
-using TeltaLor.Constants;
 using TeltaLor.Domain.Authentication;
 using MvvmHelpers;
 using Splat;

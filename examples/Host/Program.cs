@@ -1,0 +1,25 @@
+// The host's part, as Android's MainApplication (Shiny) and MainActivity (Forms, LoadApplication) do it.
+using System;
+using System.Runtime.InteropServices;
+using FormsPlatform;
+using Shiny;
+using TeltaLor;
+
+Platform.Init();
+Platform.PageShown += page => Console.WriteLine($"Page: {page.Title} ({page.GetType().FullName})");
+
+// WAITS for TeltaLorShinyStartup and App to leave TeltaLor.csproj's exclusion list: remove these two markers.
+/*
+ShinyHost.Init(new TeltaLorShinyStartup());
+Platform.Start(() => new App());
+*/
+
+void Stop(PosixSignalContext context)
+{
+    context.Cancel = true;
+    Platform.Stop();
+}
+
+using var interrupt = PosixSignalRegistration.Create(PosixSignal.SIGINT, Stop);
+using var terminate = PosixSignalRegistration.Create(PosixSignal.SIGTERM, Stop);
+Platform.Join();
