@@ -155,9 +155,3 @@ namespace Syncfusion.XForms.PopupLayout
         }
     }
 }
-
-namespace Syncfusion.XForms.Core
-{
-    // The real one ships in Syncfusion.Core.XForms; only the popup's Closing uses it here.
-    public class CancelEventArgs : System.ComponentModel.CancelEventArgs { }
-}

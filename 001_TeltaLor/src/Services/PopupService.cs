@@ -7,6 +7,7 @@ using TeltaLor.ViewModels.Entities;
 using MvvmHelpers.Commands;
 using Syncfusion.XForms.PopupLayout;
 using Xamarin.Forms;
+using Command = Xamarin.Forms.Command;
 
 namespace TeltaLor.Services
 {
