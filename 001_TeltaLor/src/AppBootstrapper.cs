@@ -39,6 +39,11 @@ namespace TeltaLor
         private const int SyncInterval = 60;
         private const string ApiUrl = "https://my.energyportal.example";
 
+        /// <summary>
+        /// The setting TELTALOR_API_URL points the app at another server; the const is the default.
+        /// </summary>
+        private static string ApiBaseUrl => Environment.GetEnvironmentVariable("TELTALOR_API_URL") ?? ApiUrl;
+
         private const string SyncfusionLicenseKey = "YOUR_SYNCFUSION_LICENSE_KEY";
 
         private IAuthenticationService authenticationService;
@@ -68,7 +73,7 @@ namespace TeltaLor
             navigationService = new ShellNavigationService();
             Locator.CurrentMutable.RegisterConstant(navigationService, typeof(INavigationService));
 
-            Locator.CurrentMutable.RegisterConstant((IJalnoliaApiService)new JalnoliaApiService(ApiUrl, authenticationService.GetToken), typeof(IJalnoliaApiService));
+            Locator.CurrentMutable.RegisterConstant((IJalnoliaApiService)new JalnoliaApiService(ApiBaseUrl, authenticationService.GetToken), typeof(IJalnoliaApiService));
 
             Locator.CurrentMutable.RegisterConstant((IConnectivityService)new ConnectivityService(), typeof(IConnectivityService));
 
@@ -125,7 +130,7 @@ namespace TeltaLor
 
         private void RegisterAuthentication()
         {
-            authenticationService = new AuthenticationService(ApiUrl);
+            authenticationService = new AuthenticationService(ApiBaseUrl);
             Locator.CurrentMutable.RegisterConstant(authenticationService, typeof(IAuthenticationService));
         }
 

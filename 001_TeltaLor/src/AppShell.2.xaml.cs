@@ -67,63 +67,12 @@ namespace TeltaLor
             );
             this.NavigationMenu.DataSource = dataSource;
             this.NavigationMenu.GroupHeaderTemplate = new DataTemplate(
-                () =>
-                    {
-                        var grid = new Grid();
-                        return grid;
-                    }
+                () => new an { parentValues = new object[] { this.NavigationMenu, this } }.LoadDataTemplate()
             );
             this.NavigationMenu.SelectedItemTemplate = new DataTemplate(
-                () =>
-                    {
-                        var grid = new Grid
-                            {
-                                RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
-                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Auto } }
-                            };
-
-                        grid.Children.Add(
-                            new Label { Style = (Style)Application.Current.Resources["MenuItemLabel"] }, 
-                            0, 
-                            0
-                        );
-                        grid.Children.Add(
-                            new StackLayout
-                                {
-                                    Children =
-                                        {
-                                            new Label
-                                                {
-                                                    Style = (Style)Application.Current.Resources["MenuItemLabel"]
-                                                }
-                                        }
-                                }, 
-                            0, 
-                            0
-                        );
-                        return grid;
-                    }
+                () => new ao { parentValues = new object[] { this.NavigationMenu, this } }.LoadDataTemplate()
             );
-            this.NavigationMenu.ItemTemplate = new DataTemplate(
-                () =>
-                    {
-                        var grid = new Grid
-                            {
-                                RowDefinitions = { new RowDefinition { Height = GridLength.Auto } },
-                                ColumnDefinitions = { new ColumnDefinition { Width = GridLength.Auto } }
-                            };
-
-                        grid.Children.Add(new StackLayout
-                            {
-                                Children =
-                                    {
-                                        new Label { Style = (Style)Application.Current.Resources["MenuItemLabel"] }
-                                    }
-                            }, 0, 0);
-
-                        return grid;
-                    }
-            );
+            this.NavigationMenu.ItemTemplate = this.CreateFlyoutMenuItemTemplate();
             grid.Children.Add(this.NavigationMenu);
             var versionStack = new StackLayout
                 {

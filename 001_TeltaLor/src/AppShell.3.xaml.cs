@@ -1,15 +1,9 @@
 using Fusillade;
 using TeltaLor.ViewModels;
-using TeltaLor.ViewModels.Base;
-using TeltaLor.ViewModels.Entities;
-using TeltaLor.ViewModels.ManufacturerServicesPages.GliaPage;
-using TeltaLor.ViewModels.ManufacturerServicesPages.GoodDayPage;
 using System;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace TeltaLor
 {

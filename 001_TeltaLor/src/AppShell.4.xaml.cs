@@ -6,6 +6,8 @@ namespace TeltaLor
 	{
 		private sealed partial class an
 		{
+			internal object[] parentValues;
+
 			/// <summary>
 			/// Builds the menu group header cell in code: a bold upper-cased group name in a star
 			/// column, plus an expand/collapse glyph in an auto column.

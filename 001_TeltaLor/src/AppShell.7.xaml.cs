@@ -1,58 +1,12 @@
 using System;
-using TeltaLor.Domain;
-using TeltaLor.Services.Thermostat;
 using TeltaLor.ViewModels;
-using TeltaLor.Views;
 using Microsoft.AppCenter.Crashes;
-using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace TeltaLor
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppShell : Shell
     {
-        public AppShell()
-        {
-            InitializeComponent();
-        }
-
-        protected override void OnSizeAllocated(double width, double height)
-        {
-            base.OnSizeAllocated(width, height);
-            var hasVerticalSpace = CheckHeight(height);
-            // Header
-            VehicleLayout.IsVisible = CheckHeight(height);
-
-            // With room to spare the header collapses as the menu scrolls; on short screens it
-            // stays fixed while hidden.
-            Shell.SetFlyoutHeaderBehavior(this, hasVerticalSpace
-                ? FlyoutHeaderBehavior.CollapseOnScroll
-                : FlyoutHeaderBehavior.Fixed);
-        }
-
-        /// <summary>
-        /// The height argument is not read; the result depends only on orientation and the main
-        /// display.
-        /// </summary>
-        private bool CheckHeight(double height)
-        {
-            // Orientation comes from the shell's own allocated size, while the height compared is
-            // the whole screen's in device-independent units, e.g. 2400 px at density 3 gives 800.
-            var isPortrait = Width < Height;
-            var actualHeight = DeviceDisplay.MainDisplayInfo.Height / DeviceDisplay.MainDisplayInfo.Density;
-
-            if (isPortrait)
-            {
-                return actualHeight > Constants.WheelShow_HeightSwitch_Portrait;
-            }
-            else
-            {
-                return actualHeight > Constants.WheelShow_HeightSwitch_Landscape;
-            }
-        }
-
         /// <summary>
         /// Looks in the shell's resources first, then the application's, and returns null when
         /// neither holds the key.

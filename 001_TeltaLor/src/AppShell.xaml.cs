@@ -32,6 +32,9 @@ namespace TeltaLor
             InitializeComponent();
 
             this.NavigationMenu.Loaded += this.NavigationMenu_Loaded;
+            this.NavigationMenu.ItemTapped += this.SfListView_ItemTapped;
+            this.Navigating += this.OnNavigating;
+            this.Navigated += this.OnNavigated;
 
             this.NavigationMenu.BindingContext = this.BindingContext;
         }
@@ -105,7 +108,7 @@ namespace TeltaLor
 
             if (thermostat != null)
             {
-                await this.NavigateToTarget(flyoutItemViewModel);
+                await this.NavigateToThermostatSchedules(flyoutItemViewModel);
             }
             else
             {
@@ -117,7 +120,7 @@ namespace TeltaLor
                     thermostat = await this.thermostatService.GetThermostatAsync();
                     if (thermostat != null)
                     {
-                        await this.NavigateToTarget(flyoutItemViewModel);
+                        await this.NavigateToThermostatSchedules(flyoutItemViewModel);
                     }
                 }
                 catch (Exception)

@@ -12,6 +12,8 @@ namespace TeltaLor {
 		
 		private sealed partial class ao
 		{
+			internal object[] parentValues;
+
 			internal object LoadDataTemplate()
 			{
 				var grid = new Grid();

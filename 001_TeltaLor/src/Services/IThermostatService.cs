@@ -17,5 +17,7 @@ namespace TeltaLor.Services
         Task<ThermostatScheduleResponse> GetThermostatSchedule(Guid thermostatId, Priority priority = Priority.UserInitiated, bool forceRefresh = false);
         Task<Simple> SetThermostatSchedule(TstatSchedule schedule, Priority priority = Priority.UserInitiated);
         Task InvalidateCachedValue(Guid thermostatId);
+        ThermostatViewModel CurrentThermostat { get; }
+        Task<ThermostatViewModel> GetThermostatAsync();
     }
 }

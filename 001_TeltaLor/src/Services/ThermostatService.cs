@@ -108,6 +108,13 @@ namespace TeltaLor.Services
             return await ExecuteTaskWithInternetCheck(response);
         }
 
+        /// <summary>
+        /// The first thermostat already held in memory, or null before any has loaded.
+        /// </summary>
+        public ThermostatViewModel CurrentThermostat => thermostats.Items.FirstOrDefault();
+
+        public async Task<ThermostatViewModel> GetThermostatAsync() => (await GetThermostats()).Thermostats?.FirstOrDefault();
+
         public async Task InvalidateCachedValue(Guid thermostatId)
             => await Storage.Remove($"ThermostatSchedule_{thermostatId}");
 
