@@ -103,10 +103,12 @@ namespace Syncfusion.ListView.XForms
         {
             if (item is GroupResult group)
             {
+                // A tap handler may expand or collapse the group itself; otherwise the list does.
+                var expanded = group.IsExpand;
                 ItemTapped?.Invoke(this, new ItemTappedEventArgs(group, ItemType.GroupHeader));
-                if (AllowGroupExpandCollapse)
+                if (AllowGroupExpandCollapse && group.IsExpand == expanded)
                 {
-                    group.IsExpand = !group.IsExpand;
+                    group.IsExpand = !expanded;
                 }
                 return;
             }
