@@ -6,10 +6,10 @@ using System.Globalization;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using AppResources = TeltaLor.Resources.AppResource;
 
 namespace TeltaLor.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NowPage : ContentPageBase
     {
         IUIThread uiThread;
@@ -79,6 +79,9 @@ namespace TeltaLor.Views
                         GenerationDayToNowCard.Value = "--";
                     }
                 }
+                // Each result, including those the background sync brings, moves the needle again.
+                if (e.PropertyName.Equals(nameof(Sharpnado.TaskLoaderView.TaskLoader.ShowResult)) && _vm.TaskLoader.ShowResult)
+                    _ = SetupDemandPointer();
             };
         }
 
