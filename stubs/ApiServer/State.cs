@@ -273,8 +273,9 @@ namespace ApiServer
             };
         }
 
-        /// <summary>Usage at the on/off-peak rates, demand at the highest on-peak demand; savings are
-        /// what the off-peak energy would have cost on peak. This month is projected to its end.</summary>
+        /// <summary>Month to date in kWh and kW (the highest on-peak demand); costs: usage at the on/off-peak
+        /// rates, demand at the highest on-peak demand; savings are what the off-peak energy would have
+        /// cost on peak. This month's costs are projected to its end.</summary>
         public object BillingPage(DateTime now)
         {
             (double Usage, double Demand, double Savings) Costs(string period)
@@ -284,13 +285,14 @@ namespace ApiServer
                         rows.Max(x => x.Row[2]) * Rates.Demand,
                         rows.Sum(x => x.Row[1] * (Rates.OnPeak - Rates.OffPeak)));
             }
+            var monthRows = Period("ThisMonth", now);
             var month = Costs("ThisMonth");
             var last = Costs("LastMonth");
             return new
             {
                 PopupText = Popups["BillingPage"],
-                MonthToDateUsage = R(month.Usage),
-                MonthToDateDemand = R(month.Demand),
+                MonthToDateUsage = R(monthRows.Sum(x => x.Row[0] + x.Row[1])),
+                MonthToDateDemand = monthRows.Max(x => x.Row[2]),
                 SavingsMonthToDate = R(month.Savings),
                 SavingsLastMonth = R(last.Savings),
                 ThisMonthsCostsUsage = R(month.Usage / now.Day * DateTime.DaysInMonth(now.Year, now.Month)),

@@ -1,7 +1,7 @@
 namespace TeltaLor.Domain.Models
 {
     /// <summary>
-    /// Costs in dollars: month to date, this month's estimate, last month, and the savings.
+    /// Month to date in kWh and kW; costs in dollars: this month's estimate, last month, and the savings.
     /// </summary>
     public class BillingPage
     {
