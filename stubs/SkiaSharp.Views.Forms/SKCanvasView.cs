@@ -50,6 +50,13 @@ namespace SkiaSharp.Views.Forms
             Snapshot = bitmap;
         }
 
+        // A phone redraws the view whenever its size changes, as after the first layout.
+        protected override void OnSizeAllocated(double width, double height)
+        {
+            base.OnSizeAllocated(width, height);
+            InvalidateSurface();
+        }
+
         protected virtual void OnPaintSurface(SKPaintSurfaceEventArgs e)
         {
             PaintSurface?.Invoke(this, e);

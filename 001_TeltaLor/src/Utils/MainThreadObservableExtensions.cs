@@ -7,10 +7,13 @@ namespace TeltaLor.Utils
     public static class MainThreadObservableExtensions
     {
         /// <summary>
-        /// Delivers each value on the main thread, in order: at once when it comes from the main
-        /// thread, posted to it otherwise. Bound lists change only where their views live.
+        /// Delivers each notification on the main thread, posted in the order it came, so bound
+        /// lists change only where their views live.
         /// </summary>
         public static IObservable<T> ObserveOnMainThread<T>(this IObservable<T> source)
-            => source.Select(value => Observable.FromAsync(() => Device.InvokeOnMainThreadAsync(() => value))).Concat();
+            => Observable.Create<T>(observer => source.Subscribe(
+                value => Device.BeginInvokeOnMainThread(() => observer.OnNext(value)),
+                error => Device.BeginInvokeOnMainThread(() => observer.OnError(error)),
+                () => Device.BeginInvokeOnMainThread(observer.OnCompleted)));
     }
 }
