@@ -1,11 +1,8 @@
 using System;
 using System.Collections.ObjectModel;
-using System.Linq;
 using System.Threading.Tasks;
 using DynamicData;
 using Fusillade;
-using MvvmHelpers.Commands;
-using MvvmHelpers.Interfaces;
 using TeltaLor.Domain.Models;
 using TeltaLor.Resources;
 using TeltaLor.Services;
@@ -15,17 +12,13 @@ using TeltaLor.ViewModels.Entities;
 namespace TeltaLor.ViewModels
 {
     /// <summary>
-    /// Page model for the devices' demand priorities: the list follows the priorities service,
-    /// each priority is picked in place, and SubmitCommand sends them all for the site's gateway.
-    /// The loader carries the priorities as the server sent them.
+    /// Page model for the devices' demand priorities: each device's priority is picked in place
+    /// and all are submitted together for the gateway.
     /// </summary>
-    public class DemandPrioritiesPageViewModel : HydratedViewModel<DevicePriority[], DemandPrioritiesPage>
+    public class DemandPrioritiesPageViewModel : DemandPageViewModelBase<DevicePriority[], DemandPrioritiesPage>
     {
         readonly IDemandPrioritiesService demandPrioritiesService;
-        readonly IEnergyDataService energyDataService;
-        readonly IDialogsService dialogsService;
         readonly ReadOnlyObservableCollection<DemandPriorityViewModel> demandPriorities;
-        bool showLoader;
 
         public DemandPrioritiesPageViewModel() : this(demandPrioritiesService: null)
         {
@@ -35,18 +28,14 @@ namespace TeltaLor.ViewModels
             IDemandPrioritiesService demandPrioritiesService = null,
             IEnergyDataService energyDataService = null,
             IDialogsService dialogsService = null)
+            : base(AppResource.DemandPrioritiesConfirmationMessage, energyDataService, dialogsService)
         {
             this.demandPrioritiesService = demandPrioritiesService.Locate();
-            this.energyDataService = energyDataService.Locate();
-            this.dialogsService = dialogsService.Locate();
-
             this.demandPrioritiesService
                 .Connect()
                 .ObserveOnMainThread()
                 .Bind(out demandPriorities)
                 .Subscribe();
-
-            SubmitCommand = new AsyncCommand(Submit);
             Loader.Load(Initialize);
         }
 
@@ -57,58 +46,12 @@ namespace TeltaLor.ViewModels
         /// </summary>
         public string DemandPrioritiesPopupKey => "DemandPrioritiesPopup";
 
-        public bool ShowLoader
-        {
-            get => showLoader;
-            private set => SetProperty(ref showLoader, value);
-        }
+        protected override Task<DemandPrioritiesPage> GetPage(bool forceRefresh)
+            => demandPrioritiesService.GetDemandPriorities(Priority.UserInitiated, forceRefresh);
 
-        public IAsyncCommand SubmitCommand { get; }
+        protected override DevicePriority[] Values(DemandPrioritiesPage page) => page.DevicePriorities;
 
-        protected override async Task<DevicePriority[]> Initialize(bool isRefreshing)
-        {
-            var page = await demandPrioritiesService.GetDemandPriorities(Priority.UserInitiated, isRefreshing);
-            if (page != null && !page.Success)
-            {
-                throw new Exception(page.Message);
-            }
-            return page?.DevicePriorities;
-        }
-
-        protected override bool CheckPayloadIsEmpty(DemandPrioritiesPage payload) => !(payload?.DevicePriorities?.Any() ?? false);
-
-        public override async Task Refresh()
-        {
-            // The list follows the service, so hydrating only sets the loader's state.
-            SafeHydrate(await Loader.PerformRefresh(demandPrioritiesService.GetDemandPriorities(Priority.UserInitiated, true)), _ => { });
-        }
-
-        async Task Submit()
-        {
-            if (ShowLoader || !await dialogsService.ShowConfirmation(AppResource.DemandPrioritiesConfirmationMessage))
-            {
-                return;
-            }
-
-            ShowLoader = true;
-            try
-            {
-                var request = new SetDemandPrioritiesRequest().Build(await energyDataService.GetGatewayId(), DemandPriorities);
-                var result = await demandPrioritiesService.SetDemandPriorities(request);
-                // A null result means no connection, which the service has already told the user.
-                if (result != null)
-                {
-                    dialogsService.ShowResultToast(result);
-                }
-            }
-            catch (Exception)
-            {
-                dialogsService.ShowErrorToast(AppResource.IssueContactingTeltaLorServices);
-            }
-            finally
-            {
-                ShowLoader = false;
-            }
-        }
+        protected override Task<Simple> Send(Guid gatewayId)
+            => demandPrioritiesService.SetDemandPriorities(new SetDemandPrioritiesRequest().Build(gatewayId, DemandPriorities));
     }
 }
