@@ -1,6 +1,6 @@
 namespace TeltaLor.Views.Energy {
 [global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-public partial class LastMonthEnergyPage : global::Xamarin.Forms.ContentView, global::TeltaLor.Views.Energy.IFullscreenChartTabListener {
+public partial class LastMonthEnergyPage : global::Xamarin.Forms.ContentView, global::TeltaLor.Views.IFullscreenChartTabListener {
 
 	public LastMonthEnergyPage ()
 	{

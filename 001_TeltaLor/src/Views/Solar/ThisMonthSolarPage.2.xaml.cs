@@ -1,7 +1,5 @@
 using Syncfusion.SfChart.XForms;
-using TeltaLor.Domain.Controller;
 using TeltaLor.Domain.Models;
-using TeltaLor.Domain.Service;
 using TeltaLor.ViewModels;
 using Xamarin.Forms;
 

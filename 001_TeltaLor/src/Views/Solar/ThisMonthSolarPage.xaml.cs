@@ -1,4 +1,3 @@
-using TeltaLor.Models;
 using TeltaLor.ViewModels;
 using Syncfusion.SfChart.XForms;
 using Xamarin.Forms;

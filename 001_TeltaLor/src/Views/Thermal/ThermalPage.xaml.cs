@@ -10,7 +10,6 @@ using LocatorExtensions = TeltaLor.Utils.LocatorExtensions;
 
 namespace TeltaLor.Views.Thermal
 {
-    [XamlFilePath("Views\\Thermal\\ThermalPage.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ThermalPage : UnspecifiedOrientationPage, IRotatablePage
 	{
