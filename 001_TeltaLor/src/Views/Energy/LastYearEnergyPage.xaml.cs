@@ -1,4 +1,3 @@
-using Syncfusion.SfChart.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -13,28 +12,11 @@ namespace TeltaLor.Views.Energy
         public LastYearEnergyPage()
         {
             InitializeComponent();
-            InitializeAdditionalAxis();
+            DemandAxis.Apply(OnPeakDemandSeries, OffPeakDemandSeries);
             // RootGrid is assigned by InitializeComponent, so this must come after it.
             LayoutGrid = RootGrid;
         }
 
         public Grid LayoutGrid { get; }
-
-        /// <summary>
-        /// The demand lines (kW) get their own right-hand axis, apart from the usage columns (kWh).
-        /// </summary>
-        private void InitializeAdditionalAxis()
-        {
-            var rightAxis = new NumericalAxis
-            {
-                ShowMajorGridLines = false,
-                OpposedPosition = true,
-                AxisLineStyle = { StrokeWidth = 0 },
-                MajorTickStyle = { StrokeWidth = 0 }
-            };
-
-            OnPeakDemandSeries.YAxis = rightAxis;
-            OffPeakDemandSeries.YAxis = rightAxis;
-        }
     }
 }
