@@ -1,0 +1,22 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TeltaLor.Views.Energy
+{
+    /// <summary>
+    /// The Energy page's tab for the month to date: usage columns, demand lines and their totals.
+    /// </summary>
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ThisMonthEnergyPage : ContentView, IFullscreenChartTabListener
+    {
+        public ThisMonthEnergyPage()
+        {
+            InitializeComponent();
+            DemandAxis.Apply(OnPeakDemandSeries, OffPeakDemandSeries);
+            // RootGrid is assigned by InitializeComponent, so this must come after it.
+            LayoutGrid = RootGrid;
+        }
+
+        public Grid LayoutGrid { get; }
+    }
+}
