@@ -1,5 +1,6 @@
 // Stand-in for SfSwitch of Syncfusion.Buttons.XForms (paid, not served here): Toggle does what a tap does
 // (StateChanging, which may cancel, then the new IsOn); every IsOn change raises StateChanged and the On/Off visual state.
+// A StateChanging handler that sets IsBusy answers later: the change waits until IsBusy is cleared, unless cancelled by then.
 using System;
 using Xamarin.Forms;
 
@@ -63,7 +64,24 @@ namespace Syncfusion.XForms.Buttons
         public event EventHandler<SwitchStateChangedEventArgs> StateChanged;
 
         public bool? IsOn { get => (bool?)GetValue(IsOnProperty); set => SetValue(IsOnProperty, value); }
-        public bool IsBusy { get; set; }
+        SwitchStateChangingEventArgs pending;
+        bool isBusy;
+
+        public bool IsBusy
+        {
+            get => isBusy;
+            set
+            {
+                isBusy = value;
+                var args = pending;
+                if (!value && args != null)
+                {
+                    pending = null;
+                    if (!args.Cancel)
+                        IsOn = args.NewValue;
+                }
+            }
+        }
         public VisualType VisualType { get; set; }
         public SwitchSettings SwitchSettings { get => (SwitchSettings)GetValue(SwitchSettingsProperty); set => SetValue(SwitchSettingsProperty, value); }
 
@@ -71,7 +89,9 @@ namespace Syncfusion.XForms.Buttons
         {
             var args = new SwitchStateChangingEventArgs(IsOn, IsOn != true);
             StateChanging?.Invoke(this, args);
-            if (!args.Cancel)
+            if (IsBusy)
+                pending = args;
+            else if (!args.Cancel)
                 IsOn = args.NewValue;
         }
 
