@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Reactive.Linq;
@@ -48,7 +47,7 @@ namespace TeltaLor.ViewModels
             this.controlService = controlService.Locate();
             this.dialogsService = dialogsService.Locate();
             // The kept edits belong to the signed-in user.
-            authenticationService.Locate().LoggedIn.Where(loggedIn => !loggedIn).Subscribe(_ => cache = null);
+            authenticationService.Locate()?.LoggedIn.Where(loggedIn => !loggedIn).Subscribe(_ => cache = null);
             ApplyChangesCommand = new TaskLoaderCommand(ApplyChanges);
             Loader.Load(Initialize);
         }
@@ -124,11 +123,12 @@ namespace TeltaLor.ViewModels
 
         /// <summary>
         /// Sends demand control for the site's gateway when it differs from the server's; a
-        /// failure puts the switch back.
+        /// failure puts the switch back. Only a value the bound switch gave IsDemandControlEnabled
+        /// counts: the switch also reports the values it shows while it has no binding context.
         /// </summary>
         public async Task SetDemandControl(bool enabled)
         {
-            if (serverPage?.GatewayGuid == null || enabled == demandControlOnServer) return;
+            if (serverPage?.GatewayGuid == null || enabled != IsDemandControlEnabled || enabled == demandControlOnServer) return;
             Simple result;
             try
             {
