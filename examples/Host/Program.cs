@@ -8,11 +8,8 @@ using TeltaLor;
 Platform.Init();
 Platform.PageShown += page => Console.WriteLine($"Page: {page.Title} ({page.GetType().FullName})");
 
-// WAITS for TeltaLorShinyStartup and App to leave TeltaLor.csproj's exclusion list: remove these two markers.
-/*
 ShinyHost.Init(new TeltaLorShinyStartup());
 Platform.Start(() => new App());
-*/
 
 void Stop(PosixSignalContext context)
 {

@@ -40,6 +40,9 @@ namespace FormsPlatform
                     Device.PlatformServices = new PlatformServices();
                     Device.Info = new PhoneInfo();
                     DependencyService.Register<ISystemResourcesProvider, SystemResources>();
+                    // Loaded before DependencyService looks, so the XAML loader's resource loader
+                    // serves ResourceDictionary sources, as on the phone.
+                    _ = typeof(Xamarin.Forms.Xaml.Extensions).Assembly;
                     loop = new MainLoop();
                 }
             }
