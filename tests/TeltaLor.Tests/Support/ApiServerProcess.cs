@@ -1,0 +1,49 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text.RegularExpressions;
+
+namespace TeltaLor.Tests.Support
+{
+    /// <summary>
+    /// The server stand-in in its own process on a free loopback port, with the seed's fresh state.
+    /// </summary>
+    public sealed class ApiServerProcess : IDisposable
+    {
+        private readonly Process process;
+
+        public ApiServerProcess(int tokenLifetimeSeconds = 3600)
+        {
+            var dll = Path.Combine(AppContext.BaseDirectory, "server", "ApiServer.dll");
+            var start = new ProcessStartInfo("dotnet", $"\"{dll}\" --urls http://127.0.0.1:0")
+            {
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+                WorkingDirectory = Path.GetDirectoryName(dll)
+            };
+            start.Environment["TELTALOR_TOKEN_LIFETIME"] = tokenLifetimeSeconds.ToString();
+            process = Process.Start(start);
+            string line;
+            while ((line = process.StandardOutput.ReadLine()) != null)
+            {
+                var match = Regex.Match(line, @"Now listening on: (http://127\.0\.0\.1:\d+)");
+                if (match.Success)
+                {
+                    Url = match.Groups[1].Value;
+                    break;
+                }
+            }
+            if (Url == null) throw new InvalidOperationException("The server stand-in did not start.");
+            // The rest of the output is drained so that the server never blocks on a full pipe.
+            System.Threading.Tasks.Task.Run(() => process.StandardOutput.ReadToEnd());
+        }
+
+        public string Url { get; }
+
+        public void Dispose()
+        {
+            process.Kill(true);
+            process.Dispose();
+        }
+    }
+}
