@@ -94,7 +94,7 @@ namespace TeltaLor
             logoutStack.GestureRecognizers.Add(LogoutGestureRecognizer);
             var logoutIconSource = new FontImageSource
                 {
-                    FontFamily = (string)Application.Current.Resources["FontAwesome5ProLight"],
+                    FontFamily = (OnPlatform<string>)this.FindResource("FontAwesome5ProLight"),
                     Glyph = "\uF08B",
                     Size = 15
                 };
@@ -102,7 +102,7 @@ namespace TeltaLor
             logoutStack.Children.Add(
                 new Image
                     {
-                        Margin = (Thickness)Application.Current.Resources["MenuItemIconMargin"],
+                        Margin = (Thickness)this.FindResource("MenuItemIconMargin"),
                         VerticalOptions = LayoutOptions.Center,
                         WidthRequest = 25,
                         Source = logoutIconSource

@@ -24,7 +24,7 @@ namespace TeltaLor
 						if (parent is VisualElement element && element.Resources != null && element.Resources.TryGetValue(key, out var value))
 							return value;
 					}
-					return Application.Current.Resources[key];
+					return Application.Current.Resources.TryGetValue(key, out var appValue) ? appValue : throw new System.Collections.Generic.KeyNotFoundException(key);
 				}
 
 				var grid = new Grid
@@ -59,7 +59,7 @@ namespace TeltaLor
 
 				var icon = new FontImageSource
 				{
-					FontFamily = (string)FindResource("FontAwesome5ProLight")
+					FontFamily = (OnPlatform<string>)FindResource("FontAwesome5ProLight")
 				};
 				// The glyph follows IsExpand, so the icon switches when the group expands or
 				// collapses.

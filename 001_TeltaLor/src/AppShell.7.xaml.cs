@@ -36,7 +36,7 @@ namespace TeltaLor
 
                 var iconSource = new FontImageSource
                 {
-                    FontFamily = (string)FindResource("FontAwesome5ProLight"),
+                    FontFamily = (OnPlatform<string>)FindResource("FontAwesome5ProLight"),
                     Size = 15
                 };
                 iconSource.SetBinding(FontImageSource.GlyphProperty, nameof(FlyoutItemViewModel.Icon));

@@ -44,7 +44,7 @@ namespace TeltaLor {
 				image.Margin = (Thickness)FindResource("MenuItemIconMargin");
 				image.VerticalOptions = LayoutOptions.Center;
 				image.WidthRequest = 25d;
-				iconSource.FontFamily = (string)FindResource("FontAwesome5ProLight");
+				iconSource.FontFamily = (OnPlatform<string>)FindResource("FontAwesome5ProLight");
 				iconSource.SetBinding(FontImageSource.GlyphProperty, new Binding("Icon"));
 				iconSource.Size = 15d;
 				iconSource.SetDynamicResource(FontImageSource.ColorProperty, "MenuItemTextColor");

@@ -3,6 +3,9 @@ using System.IO;
 using System.Linq;
 using FormsPlatform;
 using Shiny;
+using Syncfusion.XForms.TextInputLayout;
+using TeltaLor.HCControls;
+using TeltaLor.Views;
 using Xamarin.Forms;
 
 namespace TeltaLor.Tests.Support
@@ -34,6 +37,31 @@ namespace TeltaLor.Tests.Support
             Assert(() => Platform.CurrentPage is T, seconds, $"{typeof(T).Name} was not shown; {Platform.Invoke(() => Platform.CurrentPage)?.GetType().Name} was.");
             return (T)Platform.Invoke(() => Platform.CurrentPage);
         }
+
+        /// <summary>
+        /// Types into the login page's fields and taps its Login button.
+        /// </summary>
+        public void SignIn(string user = "demo@example.com", string password = "Password1!")
+        {
+            var login = WaitForPage<LoginPage>();
+            Platform.Invoke(() =>
+            {
+                ((Entry)login.FindByName<SfTextInputLayout>("UsernameEntry").InputView).Text = user;
+                ((Entry)login.FindByName<SfTextInputLayout>("PasswordEntry").InputView).Text = password;
+            });
+            Tap(login.FindByName<LoaderButton>("LoginButton"));
+        }
+
+        /// <summary>
+        /// Taps a loader button as a finger would: nothing happens while its command cannot run.
+        /// </summary>
+        public static bool Tap(LoaderButton button) => Platform.Invoke(() =>
+        {
+            var inner = button.FindByName<Button>("InnerButton");
+            if (!inner.IsEnabled) return false;
+            ((IButtonController)inner).SendClicked();
+            return true;
+        });
 
         /// <summary>
         /// Waits until the condition, checked on the main thread, holds.
