@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 
 namespace TeltaLor.Tests.Support
@@ -12,7 +13,8 @@ namespace TeltaLor.Tests.Support
     {
         private readonly Process process;
 
-        public ApiServerProcess(int tokenLifetimeSeconds = 3600)
+        /// <param name="changeSeed">Changes a copy of the seed before the server reads it.</param>
+        public ApiServerProcess(Action<JsonObject> changeSeed = null, int tokenLifetimeSeconds = 3600)
         {
             var dll = Path.Combine(AppContext.BaseDirectory, "server", "ApiServer.dll");
             var start = new ProcessStartInfo("dotnet", $"\"{dll}\" --urls http://127.0.0.1:0")
@@ -22,6 +24,14 @@ namespace TeltaLor.Tests.Support
                 WorkingDirectory = Path.GetDirectoryName(dll)
             };
             start.Environment["TELTALOR_TOKEN_LIFETIME"] = tokenLifetimeSeconds.ToString();
+            if (changeSeed != null)
+            {
+                var seed = JsonNode.Parse(File.ReadAllText(Path.Combine(start.WorkingDirectory, "seed.json"))).AsObject();
+                changeSeed(seed);
+                var seedPath = Path.GetTempFileName();
+                File.WriteAllText(seedPath, seed.ToJsonString());
+                start.Environment["TELTALOR_SEED"] = seedPath;
+            }
             process = Process.Start(start);
             string line;
             while ((line = process.StandardOutput.ReadLine()) != null)
