@@ -22,7 +22,13 @@ namespace TeltaLor.Tests.Support
             Environment.SetEnvironmentVariable("TELTALOR_DATA", DataDirectory);
             Platform.Init();
             ShinyHost.Init(new TeltaLorShinyStartup());
+            var signedOut = string.IsNullOrEmpty(Xamarin.Essentials.SecureStorage.GetAsync("Token").Result);
+            int Cleared() => Microsoft.AppCenter.Analytics.Analytics.Events.Count(e => e.Name == "Data was cleared");
+            var cleared = Cleared();
             Platform.Start(() => new App());
+            // Signed out, the start's payload request is refused and signs out once more; a user
+            // signs in on the login page shown after that.
+            if (signedOut) Assert(() => Cleared() > cleared && Platform.CurrentPage is LoginPage);
         }
 
         public string DataDirectory { get; }
