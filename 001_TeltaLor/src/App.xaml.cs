@@ -27,9 +27,7 @@ namespace TeltaLor
 
         protected override void OnStart()
         {
-            // Only a signed-in user's payload is fetched: signed out, the request's 401 would log
-            // out (and undo) a sign-in made while it was under way.
-            if (MainPage is AppShell) this.energyDataService.GetDefaultPayload(Priority.UserInitiated, false, true);
+            this.energyDataService.GetDefaultPayload(Priority.UserInitiated, false, true);
             this.pushNotificationService.SubscribeToForegroundNotifications();
         }
 
@@ -45,9 +43,6 @@ namespace TeltaLor
         /// <summary>
         /// Resume reloads with the same arguments as start, so data is refreshed after every sleep.
         /// </summary>
-        protected override void OnResume()
-        {
-            if (MainPage is AppShell) this.energyDataService.GetDefaultPayload(Priority.UserInitiated, false, true);
-        }
+        protected override void OnResume() => this.energyDataService.GetDefaultPayload(Priority.UserInitiated, false, true);
     }
 }
