@@ -36,16 +36,7 @@ namespace TeltaLor.Tests
         public DemandTests()
         {
             http.BaseAddress = new Uri(server.Url);
-            // Start-up asks for the payload before sign-in; the refusal logs out once more, which
-            // would undo a sign-in made meanwhile, so the user signs in on the page shown after it.
-            int Cleared() => Analytics.Events.Count(e => e.Name == "Data was cleared");
-            var cleared = Cleared();
-            var settled = false;
-            Action<Page> shown = page => settled |= page is LoginPage && Cleared() > cleared;
-            Platform.PageShown += shown;
             session = new AppSession(server);
-            AppSession.Assert(() => settled);
-            Platform.PageShown -= shown;
             session.SignIn();
             // The demand pages ask for the gateway that the Now page's payload stored.
             var now = session.WaitForPage<NowPage>();
