@@ -217,6 +217,10 @@ app.MapPost("/api/mobilev2/devices/{hostDeviceId}/switches/{switchGuid}", (HttpC
     return Ok($"{s.Name} switched {(state ? "on" : "off")}.");
 }));
 
+// Not an IJalnoliaApi call: the portal removing a switch, so checks can find what the app does with one it still shows.
+app.MapDelete("/api/mobilev2/devices/{hostDeviceId}/switches/{switchGuid}", (HttpContext ctx, Guid hostDeviceId, Guid switchGuid) => Authed(ctx, (u, now) =>
+    site.Switches.RemoveAll(x => x.Guid == switchGuid && x.HostDeviceGuid == hostDeviceId) > 0 ? Ok("Switch removed.") : Fail($"Unknown switch {switchGuid}.")));
+
 app.MapPost("/api/mobilev2/demandpriorities", (HttpContext ctx, PrioritiesRequest body) => Authed(ctx, (u, now) =>
 {
     if (body.GatewayGuid != site.GatewayGuid) return Fail($"Unknown gateway {body.GatewayGuid}.");
