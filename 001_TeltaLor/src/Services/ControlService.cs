@@ -198,9 +198,6 @@ namespace TeltaLor.Services
                 }));
             }
 
-            // A switch the server no longer has leaves the list.
-            switches.RemoveKeys(switches.Keys.Except(data.Switches.Select(@switch => @switch.Guid)).ToList());
-
             // This stores a list snapshot under "Switches", the key LoadLocallySavedSwitches reads
             // back.
             await Storage.InsertObject("Switches", switches.Items.ToList());
