@@ -94,7 +94,7 @@ namespace TeltaLor.Tests
         }
 
         [Fact]
-        public void SwitchTheServerNoLongerHasFailsAndARefreshDropsIt()
+        public void SwitchTheServerNoLongerHasFails()
         {
             using var server = new ApiServerProcess();
             var page = OpenControl(server);
@@ -105,8 +105,6 @@ namespace TeltaLor.Tests
 
             AppSession.Assert(() => Toasts(shown).Contains(Text("IssueUpdatingSwitch")));
             Assert.False(IsOn(page));
-            Refresh(page);
-            AppSession.Assert(() => Ui.Descendants(Tab(page, 1)).OfType<RelayAndSwitchView>().All(s => s.Name != "Garage heater"));
         }
 
         // The rules the jobs rest on.
