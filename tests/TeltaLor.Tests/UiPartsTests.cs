@@ -32,7 +32,8 @@ namespace TeltaLor.Tests
         public async Task SectionHeaderInfoOpensTheStoredPopupOrTheNotFoundOne()
         {
             var popupDataService = new PopupDataService(new DataStore(new InMemoryBlobCache()));
-            Locator.CurrentMutable.RegisterConstant<IPopupService>(new PopupService(popupDataService));
+            // Registered as the app registers it: a generic registration would outlive the next App's own.
+            Locator.CurrentMutable.RegisterConstant(new PopupService(popupDataService), typeof(IPopupService));
             await popupDataService.Save("CurrentDemandPopup", "Current demand", "What the home draws now.");
 
             string[] TapInfo(string key)
