@@ -27,7 +27,7 @@ namespace TeltaLor
 
         protected override void OnStart()
         {
-            RefreshWhenSignedIn();
+            this.energyDataService.GetDefaultPayload(Priority.UserInitiated, false, true);
             this.pushNotificationService.SubscribeToForegroundNotifications();
         }
 
@@ -43,18 +43,6 @@ namespace TeltaLor
         /// <summary>
         /// Resume reloads with the same arguments as start, so data is refreshed after every sleep.
         /// </summary>
-        protected override void OnResume() => RefreshWhenSignedIn();
-
-        /// <summary>
-        /// The shell shows only while signed in. Signed out, the request would be refused (401), and
-        /// that refusal logs out, which could undo a sign-in made meanwhile.
-        /// </summary>
-        private void RefreshWhenSignedIn()
-        {
-            if (MainPage is AppShell)
-            {
-                this.energyDataService.GetDefaultPayload(Priority.UserInitiated, false, true);
-            }
-        }
+        protected override void OnResume() => this.energyDataService.GetDefaultPayload(Priority.UserInitiated, false, true);
     }
 }
