@@ -1,7 +1,10 @@
-// Stand-in for Shiny.Notifications (not served here): the device's notification channels, kept in memory,
-// and the Android defaults the startup sets.
+// Stand-in for Shiny.Notifications (not served here): the device's notification channels, kept in the
+// app-data folder, and the Android defaults the startup sets.
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 using System.Threading.Tasks;
+using Xamarin.Essentials;
 
 namespace Shiny.Notifications
 {
@@ -33,28 +36,36 @@ namespace Shiny.Notifications
         Task AddChannel(Channel channel);
     }
 
+    // The device keeps the channels in the app-data folder, so they outlive the app's process.
     public class NotificationManager : INotificationManager
     {
-        private readonly List<Channel> channels = new List<Channel>();
+        private static readonly object Gate = new object();
+
+        private static string FilePath => Path.Combine(FileSystem.AppDataDirectory, "Shiny.channels.json");
 
         public Task<IList<Channel>> GetChannels()
         {
-            lock (channels)
+            lock (Gate)
             {
-                return Task.FromResult<IList<Channel>>(channels.ToArray());
+                return Task.FromResult<IList<Channel>>(Load());
             }
         }
 
         // A channel with the same identifier is replaced, as on Android.
         public Task AddChannel(Channel channel)
         {
-            lock (channels)
+            lock (Gate)
             {
+                var channels = Load();
                 channels.RemoveAll(c => c.Identifier == channel.Identifier);
                 channels.Add(channel);
+                File.WriteAllText(FilePath, JsonSerializer.Serialize(channels));
             }
             System.Console.WriteLine("[Shiny] Channel added: " + channel.Identifier);
             return Task.CompletedTask;
         }
+
+        private static List<Channel> Load()
+            => File.Exists(FilePath) ? JsonSerializer.Deserialize<List<Channel>>(File.ReadAllText(FilePath)) : new List<Channel>();
     }
 }

@@ -90,6 +90,7 @@ namespace Shiny.Push
                     await pushDelegate.OnTokenRefreshed(CurrentRegistrationToken);
                 }
             }
+            Console.WriteLine("[Shiny] Push registration: " + CurrentRegistrationToken);
             return new PushAccessState(AccessState.Available, CurrentRegistrationToken);
         }
 
