@@ -1,7 +1,5 @@
-using System.Threading.Tasks;
 using Akavache;
 using Fusillade;
-using TeltaLor.Authentication;
 using TeltaLor.Services;
 using TeltaLor.Utils;
 using Shiny;
@@ -14,25 +12,22 @@ namespace TeltaLor
     {
         private readonly IEnergyDataService energyDataService;
         private readonly IPushNotificationService pushNotificationService;
-        private readonly IAuthenticationService authenticationService;
 
         public App() : this(null, null) {}
 
         public App(
             IPushNotificationService pushNotificationService = null,
-            IEnergyDataService energyDataService = null,
-            IAuthenticationService authenticationService = null)
+            IEnergyDataService energyDataService = null)
         {
             InitializeComponent();
             this.Bootstrap();
             this.pushNotificationService = pushNotificationService.Locate();
             this.energyDataService = energyDataService.Locate();
-            this.authenticationService = authenticationService.Locate();
         }
 
         protected override void OnStart()
         {
-            RefreshPayload();
+            this.energyDataService.GetDefaultPayload(Priority.UserInitiated, false, true);
             this.pushNotificationService.SubscribeToForegroundNotifications();
         }
 
@@ -48,18 +43,6 @@ namespace TeltaLor
         /// <summary>
         /// Resume reloads with the same arguments as start, so data is refreshed after every sleep.
         /// </summary>
-        protected override void OnResume() => RefreshPayload();
-
-        /// <summary>
-        /// Only a stored session is refreshed: without one the request fails with 401, and the
-        /// failed token refresh that follows would log out a user who signed in meanwhile.
-        /// </summary>
-        private async Task RefreshPayload()
-        {
-            if (await this.authenticationService.GetToken() != null)
-            {
-                await this.energyDataService.GetDefaultPayload(Priority.UserInitiated, false, true);
-            }
-        }
+        protected override void OnResume() => this.energyDataService.GetDefaultPayload(Priority.UserInitiated, false, true);
     }
 }
