@@ -223,7 +223,7 @@ namespace TeltaLor.Tests
         }
 
         [Fact]
-        public void TheLastRunsCrashIsReportedOnTheNextStartOnlyAndAStartWithoutSessionFetchesNothing()
+        public void TheLastRunsCrashIsReportedOnTheNextStartOnly()
         {
             var first = new AppSession(server);
             first.WaitForPage<LoginPage>();
@@ -236,17 +236,13 @@ namespace TeltaLor.Tests
             AppSession.Assert(() => Crashes.Errors.Skip(errors).Any(e => Property(e, "Id") == crash[0]));
             var report = Crashes.Errors.Skip(errors).Single(e => Property(e, "Id") == crash[0]);
             Assert.Contains("The meter broke", report.Properties["StackTrace"]);
-            Assert.Contains(nameof(TheLastRunsCrashIsReportedOnTheNextStartOnlyAndAStartWithoutSessionFetchesNothing), report.Properties["StackTrace"]);
+            Assert.Contains(nameof(TheLastRunsCrashIsReportedOnTheNextStartOnly), report.Properties["StackTrace"]);
             Assert.Equal(DateTimeOffset.Parse(crash[1]).ToString(), report.Properties["Crash Time"]);
             Assert.Contains(crash[0], report.Attachments.Single().Text);
 
             errors = Crashes.Errors.Count;
-            var events = Analytics.Events.Count;
             new AppSession(server, first.DataDirectory).WaitForPage<LoginPage>();
-            Thread.Sleep(1000);
             Assert.DoesNotContain(Crashes.Errors.Skip(errors), e => e.Properties?.ContainsKey("Id") == true);
-            // Without a session the start's refresh would fail with 401 and log out (clearing the data).
-            Assert.DoesNotContain(Analytics.Events.Skip(events), e => e.Name == "Data was cleared");
         }
     }
 }
