@@ -119,8 +119,12 @@ namespace TeltaLor.Tests
 
             var next = new AppSession(gone, session.DataDirectory);
             var now = next.WaitForPage<NowPage>();
+            var loader = ((NowPageViewModel)now.BindingContext).Loader;
             var cards = new[] { "DemandCard", "UsageCard", "VoltageOneCard", "VoltageTwoCard", "GenerationCurrentCard", "GenerationDayToNowCard" };
-            Wait.Assert(() => cards.All(name => Card(now, name) == "--"));
+            // Shown: in the page's tree, with it and everything above it visible.
+            bool Shown(Element element) => element == now || (element is VisualElement { IsVisible: true } && element.Parent != null && Shown(element.Parent));
+            Wait.Assert(() => cards.All(name => Card(now, name) == "--" && Shown(now.FindByName<Element>(name)))
+                && loader.ShowError && Ui.Descendants(now).OfType<Label>().Any(label => label.Text == loader.Error.Message && Shown(label)));
         }
 
         [Fact]
