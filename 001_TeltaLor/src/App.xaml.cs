@@ -41,8 +41,13 @@ namespace TeltaLor
         }
 
         /// <summary>
-        /// Resume reloads with the same arguments as start, so data is refreshed after every sleep.
+        /// Resume reloads with the same arguments as start, so data is refreshed after every sleep,
+        /// and listens for foreground notifications again, as start does.
         /// </summary>
-        protected override void OnResume() => this.energyDataService.GetDefaultPayload(Priority.UserInitiated, false, true);
+        protected override void OnResume()
+        {
+            this.energyDataService.GetDefaultPayload(Priority.UserInitiated, false, true);
+            this.pushNotificationService.SubscribeToForegroundNotifications();
+        }
     }
 }

@@ -101,7 +101,7 @@ namespace TeltaLor.Tests
         }
 
         [Fact]
-        public void AForegroundPushShowsItsPopupUntilSleepAndOpeningFromAPushShowsIt()
+        public void AForegroundPushShowsItsPopupExceptAsleepAndOpeningFromAPushShowsIt()
         {
             var session = new AppSession(server);
             session.SignIn();
@@ -124,6 +124,10 @@ namespace TeltaLor.Tests
 
             Push.Deliver(new PushNotification(null, new Notification { Title = "Opened", Message = "From the push" }), opened: true).Wait();
             AppSession.Assert(() => LastPopup().Contains("Opened") && LastPopup().Contains("From the push"));
+
+            Platform.Invoke(() => session.App.SendResume());
+            Push.Deliver(new PushNotification(null, new Notification { Title = "Awake", Message = "Shown again" })).Wait();
+            AppSession.Assert(() => LastPopup().Contains("Awake") && LastPopup().Contains("Shown again"));
         }
 
         [Fact]
