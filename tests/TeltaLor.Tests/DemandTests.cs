@@ -117,7 +117,7 @@ namespace TeltaLor.Tests
         }
 
         [Fact]
-        public void ChangedPriorityIsSubmittedAndReadBack()
+        public void ChangedPriorityIsSubmittedAndReadBackAfterRefresh()
         {
             var page = Open<DemandPrioritiesPage>("DemandPriorities");
             var devices = ServerPriorities();
@@ -132,6 +132,11 @@ namespace TeltaLor.Tests
             var after = ServerPriorities();
             Assert.Equal(changed, (int)after[1]["Priority"]);
             Assert.Equal(devices.Where((d, i) => i != 1).Select(d => (int)d["Priority"]), after.Where((d, i) => i != 1).Select(d => (int)d["Priority"]));
+
+            // The toolbar's refresh right after the submit shows the server's values, not the cached list.
+            var shownPicker = Pickers(page)[1];
+            Platform.Invoke(() => ((IMenuItemController)page.ToolbarItems.Single()).Activate());
+            AppSession.Assert(() => Pickers(page)[1] != shownPicker && (int)Pickers(page)[1].SelectedItem == changed);
         }
 
         /// <summary>

@@ -61,11 +61,13 @@ namespace TeltaLor.Services
             => demandPriorities.Connect();
 
         /// <summary>
-        /// forceRefresh is accepted but never read, so this method only refetches once the
-        /// five-second cache entry has expired.
+        /// With forceRefresh set, the cache entry is dropped first; otherwise this method only
+        /// refetches once the five-second cache entry has expired.
         /// </summary>
         public async Task<DemandPrioritiesPage> GetDemandPriorities(Priority priority = Priority.UserInitiated, bool forceRefresh = false)
         {
+            await Storage.RemoveIfForced(forceRefresh, "DemandPriorities");
+
             // The list updates from both cached and freshly fetched pages.
             return await Storage
                 .GetOrFetchObject("DemandPriorities", ()=> GetRemoteDemandPriorities(priority), DateTime.Now.Add(demandPrioritiesExpiry))
