@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -13,7 +14,9 @@ namespace FormsPlatform
 {
     public static class Platform
     {
-        public const double Width = 411, Height = 823;
+        // The screen DeviceDisplay reports, in units.
+        public static double Width => DeviceDisplay.MainDisplayInfo.Width / DeviceDisplay.MainDisplayInfo.Density;
+        public static double Height => DeviceDisplay.MainDisplayInfo.Height / DeviceDisplay.MainDisplayInfo.Density;
 
         static MainLoop loop;
         static Application app;

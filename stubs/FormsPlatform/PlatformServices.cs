@@ -8,6 +8,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -92,13 +93,13 @@ namespace FormsPlatform
     {
         public override Size PixelScreenSize => new Size(Platform.Width * ScalingFactor, Platform.Height * ScalingFactor);
         public override Size ScaledScreenSize => new Size(Platform.Width, Platform.Height);
-        public override double ScalingFactor => 2.625;
+        public override double ScalingFactor => DeviceDisplay.MainDisplayInfo.Density;
     }
 
-    // The app's private storage: a folder under TELTALOR_DATA (or the temp folder).
+    // The app's private storage: a folder in the device stand-in's app-data folder.
     sealed class AppStore : IIsolatedStorageFile
     {
-        static string Full(string path) => Path.Combine(Environment.GetEnvironmentVariable("TELTALOR_DATA") ?? Path.GetTempPath(), "isolated", path);
+        static string Full(string path) => Path.Combine(FileSystem.AppDataDirectory, "isolated", path);
         static Task<T> Done<T>(T value) => Task.FromResult(value);
 
         public Task CreateDirectoryAsync(string path) => Done(Directory.CreateDirectory(Full(path)));
