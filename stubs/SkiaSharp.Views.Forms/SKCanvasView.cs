@@ -1,5 +1,6 @@
 // Stand-in for the SkiaSharp.Views.Forms package (not served for Xamarin.Forms on net10.0):
-// SKCanvasView paints on a real SKSurface of its size; the last painted pixels stay in Snapshot.
+// SKCanvasView paints on a real SKSurface of its size times the screen density, as on a phone;
+// the last painted pixels stay in Snapshot.
 using System;
 using Xamarin.Forms;
 
@@ -21,7 +22,7 @@ namespace SkiaSharp.Views.Forms
     {
         public event EventHandler<SKPaintSurfaceEventArgs> PaintSurface;
 
-        // The size of the last painted surface, in pixels (one pixel per view unit here).
+        // The size of the last painted surface, in pixels (the screen density's pixels per view unit).
         public SKSize CanvasSize { get; private set; }
 
         // The pixels of the last paint, for whoever needs to read them back.
@@ -30,8 +31,8 @@ namespace SkiaSharp.Views.Forms
         // Paints now: the view's laid-out size, or its requested size before layout; nothing when empty.
         public void InvalidateSurface()
         {
-            var width = (int)Math.Round(Width > 0 ? Width : WidthRequest);
-            var height = (int)Math.Round(Height > 0 ? Height : HeightRequest);
+            var width = (int)Math.Round((Width > 0 ? Width : WidthRequest) * Device.Info.ScalingFactor);
+            var height = (int)Math.Round((Height > 0 ? Height : HeightRequest) * Device.Info.ScalingFactor);
             if (width <= 0 || height <= 0)
             {
                 return;

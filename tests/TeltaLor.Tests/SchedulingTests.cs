@@ -80,11 +80,13 @@ namespace TeltaLor.Tests
         static SKCanvasView Canvas(ThermostatSchedulesPage page) => Platform.Invoke(() =>
             page.FindByName<ThermostatSchedulePage>("NormalSchedule").FindByName<ThermostatSchedule>("Schedule").FindByName<SKCanvasView>("Schedule"));
 
-        // A finger on the normal week's schedule control, in its units (one canvas pixel each).
+        // A finger on the normal week's schedule control, at a point in its canvas pixels (density per unit).
         static void Touch(ThermostatSchedulesPage page, TouchActionType type, double x, double y) => Platform.Invoke(() =>
         {
             var grid = (Grid)Canvas(page).Parent;
-            grid.Effects.OfType<TouchEffect>().Single().OnTouchAction(grid, new TouchActionEventArgs(1, type, new Point(x, y), type != TouchActionType.Released));
+            var point = new Point(x / Xamarin.Essentials.DeviceDisplay.MainDisplayInfo.Density, y / Xamarin.Essentials.DeviceDisplay.MainDisplayInfo.Density);
+            Assert.True(Canvas(page).Bounds.Contains(point), $"{point} is off the schedule.");
+            grid.Effects.OfType<TouchEffect>().Single().OnTouchAction(grid, new TouchActionEventArgs(1, type, point, type != TouchActionType.Released));
         });
 
         // Taps the tab of the block starting at the tick (half hour) in the row (day).
@@ -176,21 +178,21 @@ namespace TeltaLor.Tests
             using var server = new ApiServerProcess(OneThermostat);
             var session = OpenScheduling(server);
             var (page, normal) = WaitForSchedules(session);
-            var before = ServerSchedule(server)["Normal"][0];
+            var before = ServerSchedule(server)["Normal"][4];
             var start = (int)((double)before[1]["startHour"] * 2);
 
-            // Drags the second block's tab an hour later, then lowers its heat by one.
-            Touch(page, TouchActionType.Pressed, start * 50 + 25, 25);
-            Touch(page, TouchActionType.Moved, (start + 2) * 50 + 30, 25);
-            Touch(page, TouchActionType.Released, (start + 2) * 50 + 30, 25);
-            var settings = TapBlock(page, 0, start + 2);
+            // Drags Friday's second block's tab an hour later, then lowers its heat by one.
+            Touch(page, TouchActionType.Pressed, start * 50 + 25, 4 * 150 + 25);
+            Touch(page, TouchActionType.Moved, (start + 2) * 50 + 30, 4 * 150 + 25);
+            Touch(page, TouchActionType.Released, (start + 2) * 50 + 30, 4 * 150 + 25);
+            var settings = TapBlock(page, 4, start + 2);
             Press(settings, "DecreaseHeatTempButton");
             Press(settings, "CloseButton");
 
             var toast = Upload(page);
             Assert.Equal(("The schedule of Upstairs was uploaded.", System.Drawing.Color.Green.ToArgb()), (toast.Message, toast.BackgroundColor?.ToArgb()));
 
-            var after = ServerSchedule(server)["Normal"][0];
+            var after = ServerSchedule(server)["Normal"][4];
             Assert.Equal(((double)before[1]["startHour"] + 1, (int)before[1]["heatTemp"] - 1), ((double)after[1]["startHour"], (int)after[1]["heatTemp"]));
             Assert.Equal((double)after[1]["startHour"], (double)after[0]["endHour"]);
 
@@ -198,7 +200,7 @@ namespace TeltaLor.Tests
             session.WaitForPage<TeltaLor.Views.NowPage>();
             TapFlyout(session, "Scheduling");
             (page, normal) = WaitForSchedules(session);
-            var block = Platform.Invoke(() => normal.Days[0].Manager.Blocks[1]);
+            var block = Platform.Invoke(() => normal.Days[4].Manager.Blocks[1]);
             Assert.Equal((start + 2, (int)after[1]["heatTemp"]), (block.Position, block.HeatTemp));
         }
 

@@ -38,17 +38,18 @@ namespace TeltaLor.Tests.Scheduling
             }).ToList();
         }
 
-        // The schedule laid out at 2400 x 1050 (one canvas pixel per unit) with the rows bound.
+        // The schedule laid out on a canvas of 2400 x 1050 pixels with the rows bound; touches are in pixels.
         static (ThermostatSchedule View, SKCanvasView Canvas, Action<TouchActionType, double, double> Touch) Show(List<ScheduleRow> rows)
         {
             FormsPlatform.Platform.Init();
+            var density = Xamarin.Essentials.DeviceDisplay.MainDisplayInfo.Density;
             var view = new ThermostatSchedule { TickDistance = 50, TickTopPadding = 25 };
             var canvas = view.FindByName<SKCanvasView>("Schedule");
-            canvas.Layout(new Rectangle(0, 0, 2400, 1050));
+            canvas.Layout(new Rectangle(0, 0, 2400 / density, 1050 / density));
             view.Rows = rows;
             var grid = (Grid)canvas.Parent;
             var effect = grid.Effects.OfType<TouchEffect>().Single();
-            return (view, canvas, (type, x, y) => effect.OnTouchAction(grid, new TouchActionEventArgs(1, type, new Point(x, y), type != TouchActionType.Released)));
+            return (view, canvas, (type, x, y) => effect.OnTouchAction(grid, new TouchActionEventArgs(1, type, new Point(x / density, y / density), type != TouchActionType.Released)));
         }
 
         [Theory]
