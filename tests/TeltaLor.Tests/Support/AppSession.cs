@@ -23,12 +23,14 @@ namespace TeltaLor.Tests.Support
             Platform.Init();
             ShinyHost.Init(new TeltaLorShinyStartup());
             var signedOut = string.IsNullOrEmpty(Xamarin.Essentials.SecureStorage.GetAsync("Token").Result);
-            int Cleared() => Microsoft.AppCenter.Analytics.Analytics.Events.Count(e => e.Name == "Data was cleared");
-            var cleared = Cleared();
+            var loginPages = 0;
+            void Count(Page page) => loginPages += page is LoginPage ? 1 : 0;
+            Platform.PageShown += Count;
             Platform.Start(() => new App());
-            // Signed out, the start's payload request is refused and signs out once more; a user
-            // signs in on the login page shown after that.
-            if (signedOut) Assert(() => Cleared() > cleared && Platform.CurrentPage is LoginPage);
+            // Signed out, the start's payload request is refused and signs out once more, which
+            // shows a second login page; a user signs in on that one.
+            if (signedOut) Assert(() => loginPages >= 2 && Platform.CurrentPage is LoginPage);
+            Platform.PageShown -= Count;
         }
 
         public string DataDirectory { get; }
