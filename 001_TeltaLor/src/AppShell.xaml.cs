@@ -32,7 +32,6 @@ namespace TeltaLor
             InitializeComponent();
 
             this.NavigationMenu.Loaded += this.NavigationMenu_Loaded;
-            this.NavigationMenu.ItemTapped += this.SfListView_ItemTapped;
             this.Navigating += this.OnNavigating;
             this.Navigated += this.OnNavigated;
 

@@ -103,12 +103,11 @@ namespace Syncfusion.ListView.XForms
         {
             if (item is GroupResult group)
             {
-                // A tap handler may expand or collapse the group itself; otherwise the list does.
-                var expanded = group.IsExpand;
+                // The list expands or collapses the group itself, whatever a tap handler did.
                 ItemTapped?.Invoke(this, new ItemTappedEventArgs(group, ItemType.GroupHeader));
-                if (AllowGroupExpandCollapse && group.IsExpand == expanded)
+                if (AllowGroupExpandCollapse)
                 {
-                    group.IsExpand = !expanded;
+                    group.IsExpand = !group.IsExpand;
                 }
                 return;
             }

@@ -15,6 +15,7 @@ using Syncfusion.SfNumericUpDown.XForms;
 using Syncfusion.XForms.PopupLayout;
 using Syncfusion.XForms.TabView;
 using TeltaLor.HCControls;
+using TeltaLor.Navigation;
 using TeltaLor.Tests.Support;
 using TeltaLor.Utils;
 using TeltaLor.ViewModels;
@@ -89,6 +90,9 @@ namespace TeltaLor.Tests
             var gateway = (string)Ask("default")["GatewayGuid"];
 
             var scheduling = Open<SchedulingPage>(session, "Scheduling");
+            // Open's one tap opened the Advanced group; the next tap closes it.
+            var advanced = Platform.Invoke(() => Menu().DataSource.Groups.Single(g => g.IsExpand && Equals(g.Key, NavigationMenuItemKeys.Groups.Advanced)));
+            Assert.False(Platform.Invoke(() => { Menu().TapItem(advanced); return advanced.IsExpand; }));
             var tstats = Ask("control")["Tstats"].AsArray();
             var list = scheduling.FindByName<SfListView>("ThermostatsList");
             Wait.Assert(() => Ui.Texts(list).SequenceEqual(tstats.Select(t => (string)t["Name"])));
