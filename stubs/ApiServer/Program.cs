@@ -16,8 +16,8 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 
 var builder = WebApplication.CreateBuilder(args);
-// Port from --port, else from --urls / ASPNETCORE_URLS; the host is always the loopback address.
-var urls = builder.Configuration["port"] is string p ? ":" + p : builder.Configuration["urls"] ?? ":5080";
+// Port from --urls / ASPNETCORE_URLS; the host is always the loopback address.
+var urls = builder.Configuration["urls"] ?? ":5080";
 builder.WebHost.UseUrls("http://127.0.0.1:" + Regex.Match(urls, @":(\d+)").Groups[1].Value);
 builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
 builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.PropertyNamingPolicy = null);
@@ -171,11 +171,9 @@ app.MapPost("/api/mobilev2/push/devices", (HttpContext ctx, string token, string
 app.MapPost("/api/mobilev2/push/tags/{installationId}", (HttpContext ctx, string installationId) => Authed(ctx, (u, now) =>
 {
     u.PushTags[installationId] = new[] { "user:" + u.Username, "gateway:" + site.GatewayGuid };
+    Console.WriteLine($"Push tags {installationId}: {string.Join(" ", u.PushTags[installationId])}");
     return Ok("Tags added.");
 }));
-
-// Not an IJalnoliaApi call: shows what the two push calls above stored, for checks.
-app.MapGet("/api/mobilev2/push", (HttpContext ctx) => Authed(ctx, (u, now) => new { Success = true, Devices = u.PushDevices, Tags = u.PushTags }));
 
 app.MapPost("/api/mobilev2/gateways/{gatewayId}/demandcontrol", (HttpContext ctx, Guid gatewayId, bool enabled) => Authed(ctx, (u, now) =>
 {
@@ -216,10 +214,6 @@ app.MapPost("/api/mobilev2/devices/{hostDeviceId}/switches/{switchGuid}", (HttpC
     s.State = state;
     return Ok($"{s.Name} switched {(state ? "on" : "off")}.");
 }));
-
-// Not an IJalnoliaApi call: the portal removing a switch, so checks can find what the app does with one it still shows.
-app.MapDelete("/api/mobilev2/devices/{hostDeviceId}/switches/{switchGuid}", (HttpContext ctx, Guid hostDeviceId, Guid switchGuid) => Authed(ctx, (u, now) =>
-    site.Switches.RemoveAll(x => x.Guid == switchGuid && x.HostDeviceGuid == hostDeviceId) > 0 ? Ok("Switch removed.") : Fail($"Unknown switch {switchGuid}.")));
 
 app.MapPost("/api/mobilev2/demandpriorities", (HttpContext ctx, PrioritiesRequest body) => Authed(ctx, (u, now) =>
 {

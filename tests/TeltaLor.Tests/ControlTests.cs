@@ -94,17 +94,17 @@ namespace TeltaLor.Tests
         }
 
         [Fact]
-        public void SwitchTheServerNoLongerHasFails()
+        public void SwitchFailsWhenTheServerCannotBeReached()
         {
-            using var server = new ApiServerProcess();
+            var server = new ApiServerProcess();
             var page = OpenControl(server);
-            Call(server, HttpMethod.Delete, GaragePath(server));
+            server.Dispose();
 
             var shown = UserDialogs.Shown.Count;
             Turn(page, true);
 
-            AppSession.Assert(() => Toasts(shown).Contains(Text("IssueUpdatingSwitch")));
-            Assert.False(IsOn(page));
+            AppSession.Assert(() => Toasts(shown).Contains(Text("NoInternetConnectionAvailable")));
+            AppSession.Assert(() => !IsOn(page));
         }
 
         // The rules the jobs rest on.

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Reactive.Linq;
-using System.Text.Json.Nodes;
 using System.Threading;
 using Akavache;
 using FormsPlatform;
@@ -54,19 +51,8 @@ namespace TeltaLor.Tests
             session.WaitForPage<LoginPage>();
         }
 
-        // What the server stored for the demo user's pushes, read over HTTP as any client would.
-        private JsonNode ServerPush()
-        {
-            using var http = new HttpClient();
-            var form = new FormUrlEncodedContent(new Dictionary<string, string>
-            {
-                ["grant_type"] = "password", ["username"] = "demo@example.com", ["password"] = "Password1!",
-                ["client_id"] = "YOUR_CLIENT_ID", ["client_secret"] = "YOUR_CLIENT_SECRET",
-            });
-            var token = JsonNode.Parse(http.PostAsync(server.Url + "/token", form).Result.Content.ReadAsStringAsync().Result)["access_token"];
-            http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", (string)token);
-            return JsonNode.Parse(http.GetStringAsync(server.Url + "/api/mobilev2/push").Result);
-        }
+        // The push tags the server was sent, as it printed them: "Push tags <installation id>: <tags>".
+        private string[] ServerPushTags() => server.Output.Where(line => line.StartsWith("Push tags ")).ToArray();
 
         [Fact]
         public void SignInTagsTheDeviceOnTheServerAndAddsTheGeneralChannel()
@@ -76,8 +62,7 @@ namespace TeltaLor.Tests
             session.WaitForPage<NowPage>();
 
             AppSession.Assert(() => Channels().SequenceEqual(new[] { "general" }));
-            var tags = ServerPush()["Tags"][Push.CurrentRegistrationToken].AsArray().Select(t => (string)t);
-            Assert.Contains("user:demo@example.com", tags);
+            AppSession.Assert(() => ServerPushTags().Any(line => line.StartsWith($"Push tags {Push.CurrentRegistrationToken}: user:demo@example.com ")));
         }
 
         [Fact]
@@ -88,14 +73,14 @@ namespace TeltaLor.Tests
             session.SignIn();
             session.WaitForPage<NowPage>();
             Thread.Sleep(1000);
-            Assert.Empty(ServerPush()["Tags"].AsObject());
+            Assert.Empty(ServerPushTags());
             Assert.Empty(Channels());
 
             LogOut(session);
             Push.Access = AccessState.Available;
             ShinyHost.Resolve<INotificationManager>().AddChannel(new Channel { Identifier = "alerts" }).Wait();
             session.SignIn();
-            AppSession.Assert(() => ServerPush()["Tags"].AsObject().Count == 1);
+            AppSession.Assert(() => ServerPushTags().Length == 1);
             Thread.Sleep(500);
             Assert.Equal(new[] { "alerts" }, Channels());
         }

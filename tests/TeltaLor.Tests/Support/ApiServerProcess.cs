@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Text.Json.Nodes;
@@ -44,15 +45,19 @@ namespace TeltaLor.Tests.Support
                 }
             }
             if (Url == null) throw new InvalidOperationException("The server stand-in did not start.");
-            // The rest of the output is drained so that the server never blocks on a full pipe.
-            System.Threading.Tasks.Task.Run(() => process.StandardOutput.ReadToEnd());
+            // The rest of the output is kept (and so drained: the server never blocks on a full pipe).
+            System.Threading.Tasks.Task.Run(() => { for (string next; (next = process.StandardOutput.ReadLine()) != null;) Output.Enqueue(next); });
         }
 
         public string Url { get; }
 
+        /// <summary>What the server printed after it started listening, such as the push tags it was sent.</summary>
+        public ConcurrentQueue<string> Output { get; } = new ConcurrentQueue<string>();
+
         public void Dispose()
         {
             process.Kill(true);
+            process.WaitForExit();
             process.Dispose();
         }
     }
