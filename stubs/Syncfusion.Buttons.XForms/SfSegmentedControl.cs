@@ -6,9 +6,9 @@ using Xamarin.Forms;
 
 namespace Syncfusion.XForms.Buttons
 {
-    public enum SegmentDisplayMode { Text, Image, ImageWithText }
+    public enum SegmentDisplayMode { Text }
 
-    public enum SelectionIndicatorPosition { Top, Bottom, Fill, Border }
+    public enum SelectionIndicatorPosition { Fill }
 
     public class SelectionIndicatorSettings : Element
     {

@@ -6,7 +6,7 @@ using Xamarin.Forms;
 
 namespace Syncfusion.XForms.Buttons
 {
-    public enum VisualType { Default, Material, Cupertino }
+    public enum VisualType { Default }
 
     public class OnState { }
 

@@ -7,9 +7,9 @@ namespace Syncfusion.XForms.TextInputLayout
     // Theme keys (SfTextInputLayoutHintColor, ...) the app merges into its resources.
     public class SfTextInputLayoutStyles : ResourceDictionary { }
 
-    public enum ContainerType { Filled, Outlined, None }
+    public enum ContainerType { Filled }
 
-    public enum ViewPosition { Inside, Outside }
+    public enum ViewPosition { Inside }
 
     [ContentProperty(nameof(InputView))]
     public class SfTextInputLayout : ContentView

@@ -10,7 +10,7 @@ using Syncfusion.DataSource.Extensions;
 
 namespace Syncfusion.DataSource
 {
-    public enum ListSortDirection { Ascending, Descending }
+    public enum ListSortDirection { Ascending }
 
     public class SortDescriptor
     {
@@ -21,9 +21,8 @@ namespace Syncfusion.DataSource
     public class GroupDescriptor
     {
         public string PropertyName { get; set; }
-        public Func<object, object> KeySelector { get; set; }
 
-        internal object KeyOf(object item) => KeySelector != null ? KeySelector(item) : item.GetPropertyValue(PropertyName);
+        internal object KeyOf(object item) => item.GetPropertyValue(PropertyName);
     }
 
     // Sorts Source by SortDescriptors into DisplayItems and groups them by the first GroupDescriptor.
@@ -69,10 +68,7 @@ namespace Syncfusion.DataSource
             foreach (var sort in SortDescriptors)
             {
                 Func<object, object> key = i => i.GetPropertyValue(sort.PropertyName);
-                var descending = sort.Direction == ListSortDirection.Descending;
-                sorted = sorted == null
-                    ? (descending ? items.OrderByDescending(key, Comparer<object>.Default) : items.OrderBy(key, Comparer<object>.Default))
-                    : (descending ? sorted.ThenByDescending(key, Comparer<object>.Default) : sorted.ThenBy(key, Comparer<object>.Default));
+                sorted = sorted == null ? items.OrderBy(key, Comparer<object>.Default) : sorted.ThenBy(key, Comparer<object>.Default);
             }
             DisplayItems = sorted?.ToList() ?? items;
 

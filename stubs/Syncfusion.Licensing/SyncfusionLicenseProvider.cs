@@ -1,14 +1,11 @@
-// Stand-in for Syncfusion.Licensing (paid, not served here): the registered key is only recorded;
-// no key is made or checked.
+// Stand-in for Syncfusion.Licensing (paid, not served here): the registered key is neither kept nor
+// checked, and no key is made.
 namespace Syncfusion.Licensing
 {
     public static class SyncfusionLicenseProvider
     {
-        public static string LicenseKey { get; private set; }
-
         public static void RegisterLicense(string licenseKey)
         {
-            LicenseKey = licenseKey;
         }
     }
 }

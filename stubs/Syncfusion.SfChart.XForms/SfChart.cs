@@ -59,7 +59,7 @@ namespace Syncfusion.SfChart.XForms
 
     public class ChartSeriesCollection : ObservableCollection<ChartSeries> { }
 
-    public enum ChartColorPalette { Natural, Custom }
+    public enum ChartColorPalette { Custom }
 
     public class ChartColorModel
     {

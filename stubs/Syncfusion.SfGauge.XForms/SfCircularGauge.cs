@@ -111,6 +111,4 @@ namespace Syncfusion.SfGauge.XForms
     public class NeedlePointer : Pointer { }
 
     public class RangePointer : Pointer { }
-
-    public class MarkerPointer : Pointer { }
 }

@@ -16,11 +16,11 @@ namespace Syncfusion.ListView.XForms
 
     public enum SelectionMode { None, Single, Multiple }
 
-    public enum ItemType { Record, GroupHeader }
-
-    public class ItemTappedEventArgs : Syncfusion.SfListView.XForms.ItemTappedEventArgs
+    public class ItemTappedEventArgs : EventArgs
     {
-        public ItemTappedEventArgs(object itemData, ItemType itemType) : base(itemData, itemType) { }
+        public ItemTappedEventArgs(object itemData) => ItemData = itemData;
+
+        public object ItemData { get; }
     }
 
     public class ItemSelectionChangingEventArgs : CancelEventArgs
@@ -88,7 +88,6 @@ namespace Syncfusion.ListView.XForms
         public bool IsScrollingEnabled { get; set; } = true;
 
         public void ExpandGroup(GroupResult group) => group?.IsExpand = true;
-        public void CollapseGroup(GroupResult group) => group?.IsExpand = false;
 
         public void CollapseAll()
         {
@@ -104,14 +103,14 @@ namespace Syncfusion.ListView.XForms
             if (item is GroupResult group)
             {
                 // The list expands or collapses the group itself, whatever a tap handler did.
-                ItemTapped?.Invoke(this, new ItemTappedEventArgs(group, ItemType.GroupHeader));
+                ItemTapped?.Invoke(this, new ItemTappedEventArgs(group));
                 if (AllowGroupExpandCollapse)
                 {
                     group.IsExpand = !group.IsExpand;
                 }
                 return;
             }
-            ItemTapped?.Invoke(this, new ItemTappedEventArgs(item, ItemType.Record));
+            ItemTapped?.Invoke(this, new ItemTappedEventArgs(item));
             var wasSelected = selected.Contains(item);
             if (SelectionMode == SelectionMode.None || (wasSelected && SelectionMode == SelectionMode.Single))
             {
@@ -219,20 +218,5 @@ namespace Syncfusion.ListView.XForms
             public object Item;
             public DataTemplate Template;
         }
-    }
-}
-
-namespace Syncfusion.SfListView.XForms
-{
-    public class ItemTappedEventArgs : EventArgs
-    {
-        public ItemTappedEventArgs(object itemData, Syncfusion.ListView.XForms.ItemType itemType)
-        {
-            ItemData = itemData;
-            ItemType = itemType;
-        }
-
-        public object ItemData { get; }
-        public Syncfusion.ListView.XForms.ItemType ItemType { get; }
     }
 }

@@ -8,14 +8,7 @@ namespace Syncfusion.SfNumericUpDown.XForms
     // Theme keys (SfNumericUpDownButtonForegroundColor) the app merges into its resources.
     public class SfNumericUpDownStyles : ResourceDictionary { }
 
-    public enum SpinButtonAlignment { Right, Left, Both }
-
-    public class ValueEventArgs : EventArgs
-    {
-        public ValueEventArgs(double value) => Value = value;
-
-        public double Value { get; }
-    }
+    public enum SpinButtonAlignment { Both }
 
     public class SfNumericUpDown : View
     {
@@ -23,13 +16,10 @@ namespace Syncfusion.SfNumericUpDown.XForms
         public static readonly BindableProperty MaximumProperty = Create(nameof(Maximum), double.MaxValue, OnRangeChanged);
         public static readonly BindableProperty TextColorProperty = Create(nameof(TextColor), Color.Default);
         public static readonly BindableProperty ValueProperty = BindableProperty.Create(nameof(Value), typeof(double), typeof(SfNumericUpDown),
-            0d, BindingMode.TwoWay, coerceValue: (b, v) => ((SfNumericUpDown)b).Clamp((double)v),
-            propertyChanged: (b, o, n) => ((SfNumericUpDown)b).ValueChanged?.Invoke(b, new ValueEventArgs((double)n)));
+            0d, BindingMode.TwoWay, coerceValue: (b, v) => ((SfNumericUpDown)b).Clamp((double)v));
 
         static BindableProperty Create<T>(string name, T defaultValue, BindableProperty.BindingPropertyChangedDelegate changed = null) =>
             BindableProperty.Create(name, typeof(T), typeof(SfNumericUpDown), defaultValue, propertyChanged: changed);
-
-        public event EventHandler<ValueEventArgs> ValueChanged;
 
         public double Minimum { get => (double)GetValue(MinimumProperty); set => SetValue(MinimumProperty, value); }
         public double Maximum { get => (double)GetValue(MaximumProperty); set => SetValue(MaximumProperty, value); }

@@ -8,7 +8,7 @@ namespace Syncfusion.XForms.PopupLayout
 {
     public enum AppearanceMode { OneButton, TwoButton }
 
-    public enum AutoSizeMode { None, Height, Width, Both }
+    public enum AutoSizeMode { None, Both }
 
     public class SfPopupLayoutStyles : ResourceDictionary { }
 
@@ -39,12 +39,10 @@ namespace Syncfusion.XForms.PopupLayout
 
         public string HeaderTitle { get => (string)GetValue(HeaderTitleProperty); set => SetValue(HeaderTitleProperty, value); }
         public bool ShowHeader { get; set; } = true;
-        public bool ShowFooter { get; set; } = true;
         public string AcceptButtonText { get; set; } = "ACCEPT";
         public string DeclineButtonText { get; set; } = "DECLINE";
         public ICommand AcceptCommand { get => (ICommand)GetValue(AcceptCommandProperty); set => SetValue(AcceptCommandProperty, value); }
         public ICommand DeclineCommand { get => (ICommand)GetValue(DeclineCommandProperty); set => SetValue(DeclineCommandProperty, value); }
-        public DataTemplate HeaderTemplate { get; set; }
         public DataTemplate ContentTemplate { get; set; }
         public AppearanceMode AppearanceMode { get; set; }
         public AutoSizeMode AutoSizeMode { get; set; }
@@ -57,22 +55,19 @@ namespace Syncfusion.XForms.PopupLayout
             {
                 var title = new Label();
                 title.SetBinding(Label.TextProperty, new Binding(nameof(HeaderTitle), source: this));
-                stack.Children.Add(HeaderTemplate != null ? (View)HeaderTemplate.CreateContent() : title);
+                stack.Children.Add(title);
             }
             if (ContentTemplate != null)
             {
                 stack.Children.Add((View)ContentTemplate.CreateContent());
             }
-            if (ShowFooter)
+            var footer = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.End };
+            if (AppearanceMode == AppearanceMode.TwoButton)
             {
-                var footer = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.End };
-                if (AppearanceMode == AppearanceMode.TwoButton)
-                {
-                    footer.Children.Add(FooterButton(DeclineButtonText, () => DeclineCommand));
-                }
-                footer.Children.Add(FooterButton(AcceptButtonText, () => AcceptCommand));
-                stack.Children.Add(footer);
+                footer.Children.Add(FooterButton(DeclineButtonText, () => DeclineCommand));
             }
+            footer.Children.Add(FooterButton(AcceptButtonText, () => AcceptCommand));
+            stack.Children.Add(footer);
             Content = stack;
         }
 
