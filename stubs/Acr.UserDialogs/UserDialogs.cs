@@ -11,15 +11,6 @@ namespace Acr.UserDialogs
     public enum ToastPosition
     {
         Bottom,
-        Top,
-    }
-
-    public enum MaskType
-    {
-        Black,
-        Clear,
-        Gradient,
-        None,
     }
 
     public class ToastConfig
@@ -35,7 +26,7 @@ namespace Acr.UserDialogs
         public ToastPosition Position { get; set; }
     }
 
-    // One dialog as shown: Kind is "Toast", "Confirm" or "Loading". Disposing a toast dismisses it.
+    // One dialog as shown: Kind is "Toast", "Confirm" or "Loading".
     public class DialogRecord : IDisposable
     {
         public string Kind { get; init; }
@@ -43,11 +34,9 @@ namespace Acr.UserDialogs
         public string Title { get; init; }
         public Color? BackgroundColor { get; init; }
         public Color? MessageTextColor { get; init; }
-        public ToastPosition? Position { get; init; }
         public bool? Answer { get; init; }
-        public bool Dismissed { get; set; }
 
-        public void Dispose() => Dismissed = true;
+        public void Dispose() { }
 
         public override string ToString() =>
             $"[UserDialogs] {Kind}: {Title}{(Title == null ? "" : " - ")}{Message}" +
@@ -59,7 +48,7 @@ namespace Acr.UserDialogs
     {
         IDisposable Toast(ToastConfig config);
         Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null, CancellationToken? cancelToken = null);
-        void ShowLoading(string title = null, MaskType? maskType = null);
+        void ShowLoading(string title = null);
         void HideLoading();
     }
 
@@ -68,7 +57,6 @@ namespace Acr.UserDialogs
         public static IUserDialogs Instance { get; } = new UserDialogs();
         public static readonly ConcurrentQueue<DialogRecord> Shown = new ConcurrentQueue<DialogRecord>();
         public static readonly ConcurrentQueue<bool> ConfirmAnswers = new ConcurrentQueue<bool>();
-        public static bool IsLoading { get; private set; }
 
         private static DialogRecord Show(DialogRecord record)
         {
@@ -83,7 +71,6 @@ namespace Acr.UserDialogs
             Message = config.Message,
             BackgroundColor = config.BackgroundColor,
             MessageTextColor = config.MessageTextColor,
-            Position = config.Position,
         });
 
         public Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null, CancellationToken? cancelToken = null)
@@ -93,15 +80,13 @@ namespace Acr.UserDialogs
             return Task.FromResult(answer);
         }
 
-        public void ShowLoading(string title = null, MaskType? maskType = null)
+        public void ShowLoading(string title = null)
         {
-            IsLoading = true;
             Show(new DialogRecord { Kind = "Loading", Title = title });
         }
 
         public void HideLoading()
         {
-            IsLoading = false;
             Console.WriteLine("[UserDialogs] Loading hidden");
         }
     }

@@ -24,11 +24,6 @@ namespace FormsPlatform
         // Raised on the main thread once a page is built, laid out and sent Appearing.
         public static event Action<Page> PageShown;
 
-        // Exceptions thrown by work posted to the main thread (on a phone they would end the app).
-        public static event Action<Exception> Error;
-
-        public static event Action<Uri> UriOpened;
-
         public static bool IsMainThread => Thread.CurrentThread == loop?.Thread;
 
         public static void Init()
@@ -53,8 +48,6 @@ namespace FormsPlatform
         public static void Invoke(Action action) => Invoke<object>(() => { action(); return null; });
 
         public static T Invoke<T>(Func<T> func) => IsMainThread ? func() : InvokeAsync(() => Task.FromResult(func())).GetAwaiter().GetResult();
-
-        public static Task InvokeAsync(Func<Task> func) => InvokeAsync(async () => { await func(); return true; });
 
         public static Task<T> InvokeAsync<T>(Func<Task<T>> func)
         {
@@ -117,8 +110,6 @@ namespace FormsPlatform
         }
 
         public static void Join() => loop.Thread.Join();
-
-        internal static void OpenUri(Uri uri) => UriOpened?.Invoke(uri);
 
         static void OnChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -230,7 +221,6 @@ namespace FormsPlatform
                 foreach (var (d, state) in Queue.GetConsumingEnumerable())
                 {
                     try { d(state); }
-                    catch (Exception e) when (Error != null) { Error(e); }
                     catch (Exception e) { Console.Error.WriteLine("Main thread: " + e); }
                 }
             }

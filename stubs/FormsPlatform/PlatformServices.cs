@@ -28,7 +28,7 @@ namespace FormsPlatform
         public Color GetNamedColor(string name) => Color.Default;
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken token) => http.GetStreamAsync(uri, token);
         public IIsolatedStorageFile GetUserStoreForApplication() => new AppStore();
-        public void OpenUriAction(Uri uri) => Platform.OpenUri(uri);
+        public void OpenUriAction(Uri uri) { }
         public void QuitApplication() => Platform.Stop();
 
         // Android's sizes, in scaled pixels.

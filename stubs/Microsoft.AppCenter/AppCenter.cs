@@ -8,12 +8,8 @@ namespace Microsoft.AppCenter
 {
     public static class AppCenter
     {
-        public static string AppSecret { get; private set; }
-        public static string UserId { get; private set; }
-
         public static void Start(string appSecret, params Type[] services)
         {
-            AppSecret = appSecret;
             Console.WriteLine("[AppCenter] Start: " + string.Join(", ", Array.ConvertAll(services, s => s.Name)));
             if (Array.IndexOf(services, typeof(Crashes.Crashes)) >= 0)
             {
@@ -23,7 +19,6 @@ namespace Microsoft.AppCenter
 
         public static void SetUserId(string userId)
         {
-            UserId = userId;
             Console.WriteLine("[AppCenter] UserId: " + userId);
         }
 

@@ -20,11 +20,10 @@ namespace Microsoft.AppCenter.Crashes
 
     public class ErrorAttachmentLog
     {
-        public string FileName { get; init; }
         public string Text { get; init; }
 
         public static ErrorAttachmentLog AttachmentWithText(string text, string fileName) =>
-            new ErrorAttachmentLog { Text = text, FileName = fileName };
+            new ErrorAttachmentLog { Text = text };
     }
 
     public record TrackedError(Exception Exception, IDictionary<string, string> Properties, ErrorAttachmentLog[] Attachments);

@@ -150,14 +150,6 @@ namespace Sharpnado.TaskLoaderView
     {
         readonly List<TaskLoader> loaders = new List<TaskLoader>();
 
-        public CompositeTaskLoaderNotifier(params TaskLoader[] loaders)
-        {
-            foreach (var loader in loaders)
-            {
-                Add(loader);
-            }
-        }
-
         public event PropertyChangedEventHandler PropertyChanged;
 
         public bool ShowLoader { get; private set; }

@@ -10,10 +10,7 @@ namespace Shiny.Notifications
 {
     public enum ChannelImportance
     {
-        Low,
         Normal,
-        High,
-        Critical,
     }
 
     public class Channel

@@ -10,10 +10,6 @@ namespace Shiny.Push
 {
     public enum AccessState
     {
-        Unknown,
-        NotSupported,
-        Disabled,
-        Restricted,
         Denied,
         Available,
     }

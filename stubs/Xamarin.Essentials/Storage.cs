@@ -62,12 +62,7 @@ namespace Xamarin.Essentials
         public static string Get(string key, string defaultValue)
             => KeyValueFile.Load(FileName).TryGetValue(key, out var value) ? value : defaultValue;
 
-        public static bool Get(string key, bool defaultValue)
-            => bool.TryParse(Get(key, (string)null), out var value) ? value : defaultValue;
-
         public static void Set(string key, string value) => KeyValueFile.Change(FileName, values => values[key] = value);
-
-        public static void Set(string key, bool value) => Set(key, value.ToString());
     }
 
     // Plain JSON stands in for the device keystore.
