@@ -1,9 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Reactive.Concurrency;
-using System.Reactive.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using DynamicData;
 using MvvmHelpers.Commands;
@@ -32,12 +29,8 @@ namespace TeltaLor.ViewModels
             this.authenticationService = authenticationService.Locate();
             flyoutMenuItemsService = flyoutMenuItemsService.Locate();
 
-            // The menu is built on the thread that builds the shell, which the list is bound on.
-            var uiScheduler = SynchronizationContext.Current != null
-                ? new SynchronizationContextScheduler(SynchronizationContext.Current)
-                : (IScheduler)CurrentThreadScheduler.Instance;
             flyoutMenuItemsService.Connect()
-                .ObserveOn(uiScheduler)
+                .ObserveOnMainThread()
                 .Bind(out navigationMenuItems)
                 .Subscribe();
             flyoutMenuItemsService.LoadMenuItems();
