@@ -178,25 +178,23 @@ namespace TeltaLor.Services
             if (!switches.Items.Any()) await LoadLocallySavedSwitches();
 
             // Every refresh takes the server's switches; only a dirty one the server has not caught up with is kept.
+            switches.AddOrUpdate(data.Switches.Select(@switch =>
             {
-                switches.AddOrUpdate(data.Switches.Select(@switch =>
+                // A switch that was set locally stays dirty until the server reports the same
+                // state, so a refresh that lands before the change is applied does not revert
+                // the toggle.
+                var dataSwitch = switches.Items.FirstOrDefault(s => s.Id == @switch.Guid && s.IsDirty); //  check to see if switch has been updated locally and the results are yet unknown
+
+                if (dataSwitch != null)
                 {
-                    // A switch that was set locally stays dirty until the server reports the same
-                    // state, so a refresh that lands before the change is applied does not revert
-                    // the toggle.
-                    var dataSwitch = switches.Items.FirstOrDefault(s => s.Id == @switch.Guid && s.IsDirty); //  check to see if switch has been updated locally and the results are yet unknown
+                    //  if the results are in, recognize that and just remove the dirty flag
+                    if (@switch.State == dataSwitch.IsOn) dataSwitch.IsDirty = false;
+                }
 
-                    if (dataSwitch != null)
-                    {
-                        //  if the results are in, recognize that and just remove the dirty flag
-                        if (@switch.State == dataSwitch.IsOn) dataSwitch.IsDirty = false;
-                    }
-
-                    // The local dirty instance is kept in preference to a new view model, which
-                    // preserves its pending IsOn value.
-                    return (dataSwitch != null) ? dataSwitch : @switch.ToSwitchViewModel();
-                }));
-            }
+                // The local dirty instance is kept in preference to a new view model, which
+                // preserves its pending IsOn value.
+                return (dataSwitch != null) ? dataSwitch : @switch.ToSwitchViewModel();
+            }));
 
             // This stores a list snapshot under "Switches", the key LoadLocallySavedSwitches reads
             // back.
