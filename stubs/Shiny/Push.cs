@@ -1,5 +1,5 @@
 // Stand-in for Shiny.Push (not served here): access is granted as the device's user decides (PushManager.Access),
-// and the host delivers a push with PushManager.Deliver, which reaches WhenReceived and the IPushDelegate(s).
+// and a push arrives when PushManager.Deliver is called (the tests call it); it reaches WhenReceived and the IPushDelegate(s).
 using System;
 using System.Collections.Generic;
 using System.Reactive.Subjects;
