@@ -11,7 +11,7 @@ namespace Xamarin.Essentials
         Landscape
     }
 
-    public readonly record struct DisplayInfo(double Density, DisplayOrientation Orientation);
+    public readonly record struct DisplayInfo(double Width, double Height, double Density, DisplayOrientation Orientation);
 
     public class DisplayInfoChangedEventArgs(DisplayInfo displayInfo) : EventArgs
     {
@@ -20,11 +20,11 @@ namespace Xamarin.Essentials
 
     public static class DeviceDisplay
     {
-        private static DisplayInfo mainDisplayInfo = new DisplayInfo(2.75, DisplayOrientation.Portrait);
+        private static DisplayInfo mainDisplayInfo = new DisplayInfo(1080, 2340, 2.75, DisplayOrientation.Portrait);
 
         public static event EventHandler<DisplayInfoChangedEventArgs> MainDisplayInfoChanged;
 
-        // Setting it (the host turning the phone) raises MainDisplayInfoChanged.
+        // Sizes are in pixels. Setting it (the host turning the phone) raises MainDisplayInfoChanged.
         public static DisplayInfo MainDisplayInfo
         {
             get => mainDisplayInfo;

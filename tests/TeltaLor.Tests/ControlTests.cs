@@ -96,9 +96,8 @@ namespace TeltaLor.Tests
         [Fact]
         public void SwitchFailsWhenTheServerCannotBeReached()
         {
-            var server = new ApiServerProcess();
-            var page = OpenControl(server);
-            server.Dispose();
+            ControlPage page;
+            using (var server = new ApiServerProcess()) page = OpenControl(server);
 
             var shown = UserDialogs.Shown.Count;
             Turn(page, true);
