@@ -84,7 +84,8 @@ namespace TeltaLor.Tests
         static void Touch(ThermostatSchedulesPage page, TouchActionType type, double x, double y) => Platform.Invoke(() =>
         {
             var grid = (Grid)Canvas(page).Parent;
-            var point = new Point(x / Xamarin.Essentials.DeviceDisplay.MainDisplayInfo.Density, y / Xamarin.Essentials.DeviceDisplay.MainDisplayInfo.Density);
+            var density = Xamarin.Essentials.DeviceDisplay.MainDisplayInfo.Density;
+            var point = new Point(x / density, y / density);
             Assert.True(Canvas(page).Bounds.Contains(point), $"{point} is off the schedule.");
             grid.Effects.OfType<TouchEffect>().Single().OnTouchAction(grid, new TouchActionEventArgs(1, type, point, type != TouchActionType.Released));
         });
