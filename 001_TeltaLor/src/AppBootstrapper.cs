@@ -161,7 +161,8 @@ namespace TeltaLor
                 // Settings are loaded on the thread pool at background priority so the new shell
                 // appears without waiting for the request.
                 LoadInitialControlSettingsInBackground();
-                RequestNotificationAccess();
+                RequestNotificationAccess().ContinueWith(task => Locator.Current.GetService<IErrorReportingService>().TrackError(task.Exception),
+                    TaskContinuationOptions.OnlyOnFaulted);
             }
             else
             {

@@ -319,11 +319,11 @@ namespace TeltaLor.Controls.Scheduling
 					break;
 
 				case TouchActionType.Moved:
-					// Only touch ids that began on a block are forwarded, so drags that start on
-					// empty space are ignored.
+					// Only touch ids that began on a block are forwarded, each to its block's row, so
+					// drags that start on empty space are ignored.
 					if (touchDictionary.ContainsKey(args.Id))
 					{
-						SelectedManager.ProcessTouchEvent(args.Id,
+						touchDictionary[args.Id].Manager.ProcessTouchEvent(args.Id,
 						                                  args.Type,
 						                                  point);
 						Console.WriteLine("Painting Surface");
@@ -336,7 +336,7 @@ namespace TeltaLor.Controls.Scheduling
 				case TouchActionType.Cancelled:
 					if (touchDictionary.ContainsKey(args.Id))
 					{
-						SelectedManager.ProcessTouchEvent(args.Id,
+						touchDictionary[args.Id].Manager.ProcessTouchEvent(args.Id,
 						                                  args.Type,
 						                                  point);
 						// The id is removed so the same touch id can start a new drag later.

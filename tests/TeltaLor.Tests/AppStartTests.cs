@@ -78,6 +78,12 @@ namespace TeltaLor.Tests
             var login = session.WaitForPage<LoginPage>();
             var submit = Platform.Invoke(() => login.FindByName<HCControls.LoaderButton>("SubmitChangeRequestButton"));
 
+            // The panel rises until its top sits at the logo's height.
+            var panel = Platform.Invoke(() => login.FindByName<Grid>("ForgotPasswordPopup"));
+            var logo = Platform.Invoke(() => login.FindByName<StackLayout>("Logo"));
+            Platform.Invoke(() => login.FindByName<TapGestureRecognizer>("ForgotPasswordButton").SendTapped(null));
+            AppSession.Assert(() => panel.TranslationY == logo.Height);
+
             foreach (var (email, expected) in new[] { ("demo@example.com", "A password recovery email has been sent."), ("nobody@example.com", null) })
             {
                 var toasts = ToastCount;

@@ -1,12 +1,17 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Resources;
 using System.Threading.Tasks;
+using DynamicData;
 using Newtonsoft.Json;
 using Shiny;
 using Splat;
 using TeltaLor.Authentication;
 using TeltaLor.Domain.Authentication;
+using TeltaLor.Navigation;
 using TeltaLor.Services;
 using TeltaLor.Tests.Support;
 using Xamarin.Essentials;
@@ -97,5 +102,36 @@ namespace TeltaLor.Tests
             Assert.NotEqual("revoked", refreshed.Token);
             Assert.True(authentication.CheckLoggedIn());
         }
+
+        [Fact]
+        public async Task MenuItemsLoadedAfterAPayloadTakeItsRules()
+        {
+            // The payload reaches the menu service before its items are made, as the shell may make them later.
+            await SignIn();
+            await Locator.Current.GetService<IEnergyDataService>().GetDefaultPayload(forceRefresh: true);
+            await Task.Delay(500);
+
+            var menu = Locator.Current.GetService<IFlyoutMenuItemsService>();
+            await menu.LoadMenuItems();
+            using var bound = menu.Connect().Bind(out var items).Subscribe();
+            for (var i = 0; i < 50 && items.Single(item => item.Key == "Storage").IsEnabled; i++) await Task.Delay(100);
+            Assert.False(items.Single(item => item.Key == "Storage").IsEnabled);
+        }
+
+        [Fact]
+        public async Task AServerThatNeverAnswersCountsAsNoInternet()
+        {
+            // It takes the connection and never answers.
+            using var silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            Environment.SetEnvironmentVariable("TELTALOR_API_URL", "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port);
+            new AppBootstrapper().RegisterServices();
+
+            var fetch = Locator.Current.GetService<IEnergyDataService>().GetDefaultPayload(forceRefresh: true);
+            Assert.Same(fetch, await Task.WhenAny(fetch, Task.Delay(TimeSpan.FromSeconds(90))));
+            Assert.Equal(Text("NoInternetConnectionAvailable"), (await fetch).Message);
+        }
+
+        private static string Text(string key) => new ResourceManager("TeltaLor.Resources.AppResource", typeof(App).Assembly).GetString(key);
     }
 }

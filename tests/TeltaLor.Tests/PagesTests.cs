@@ -75,6 +75,13 @@ namespace TeltaLor.Tests
             var notifications = Open<NotificationsPage>(session, "Notifications");
             var messages = payload["NotificationsPage"]["Notifications"].AsArray().Select(n => (string)n["Message"]).ToList();
             Wait.Assert(() => Ui.Texts(notifications).Where(messages.Contains).SequenceEqual(messages));
+            // The background sync, run off the main thread as its scheduler runs it, changes the bound list on the main thread only.
+            var offMainThread = new System.Collections.Concurrent.ConcurrentQueue<bool>();
+            Platform.Invoke(() => ((System.Collections.Specialized.INotifyCollectionChanged)((NotificationsPageViewModel)notifications.BindingContext).Notifications)
+                .CollectionChanged += (s, e) => offMainThread.Enqueue(!Platform.IsMainThread));
+            Splat.Locator.Current.GetService<TeltaLor.Sync.ISyncScheduler>().Subscriptions.Single().Action();
+            Wait.Assert(() => offMainThread.Count >= 2);
+            Assert.DoesNotContain(true, offMainThread);
 
             var control = Open<ControlPage>(session, "Control");
             var names = new[] { "Tstats", "Switches" }.Select(k => payload["ControlPage"][k].AsArray().Select(d => (string)d["Name"]).ToList()).ToList();
@@ -162,8 +169,14 @@ namespace TeltaLor.Tests
         [Fact]
         public void NavigationRoutesAndServerErrorsAreTracked()
         {
-            // Without the popups of last month's energy the server fails the historical call (500).
-            var session = SignedIn(changeSeed: seed => seed["Site"]["Popups"].AsObject().Remove("LastMonthEnergyPage"));
+            // Without the popups of last month's energy or of a demand page the server fails that call (500).
+            var session = SignedIn(changeSeed: seed =>
+            {
+                foreach (var page in new[] { "LastMonthEnergyPage", "DemandLimitPage", "DemandPrioritiesPage" }) seed["Site"]["Popups"].AsObject().Remove(page);
+            });
+            // The demand pages ask for the gateway that the Now page's payload stored.
+            var now = session.WaitForPage<NowPage>();
+            Wait.Assert(() => ((NowPageViewModel)now.BindingContext).Loader.ShowResult);
             var events = Analytics.Events.Count;
             var errors = Crashes.Errors.Count;
 
@@ -175,6 +188,14 @@ namespace TeltaLor.Tests
             var lastMonth = energy.FindByName<LastMonthEnergyPage>("LastMonthTab");
             Wait.Assert(() => Ui.Texts(lastMonth).Contains(Resource("IssueContactingTeltaLorServices")));
             Assert.Contains(Crashes.Errors.Skip(errors), e => e.Exception is Refit.ApiException);
+
+            foreach (var open in new Func<Page>[] { () => Open<DemandLimitsPage>(session, "DemandLimits"), () => Open<DemandPrioritiesPage>(session, "DemandPriorities") })
+            {
+                errors = Crashes.Errors.Count;
+                var page = open();
+                Wait.Assert(() => Ui.Texts(page).Contains(Resource("IssueContactingTeltaLorServices")));
+                Assert.Contains(Crashes.Errors.Skip(errors), e => e.Exception is Refit.ApiException);
+            }
         }
 
         private AppSession SignedIn(string user = "demo@example.com", Action<JsonObject> changeSeed = null)

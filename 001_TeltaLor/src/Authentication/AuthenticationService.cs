@@ -160,7 +160,7 @@ namespace TeltaLor.Authentication
                 });
                 var uri = baseAddress + "/token";
                 // Kept outside a using block so the catch can still read its reason phrase; it is
-                // never disposed.
+                // disposed once the catch is done.
                 response = await httpClient.PostAsync(uri, content);
                 var accessToken = await response.Content.ReadAsObjectAsync<AccessToken>();
 
@@ -186,6 +186,10 @@ namespace TeltaLor.Authentication
                 data.Add("response", response?.Content?.ToString());
                 errorReportingService.TrackError(ex, data);
                 return new AccessToken {Success = false, ErrorDescription = Resource.FailedToRefreshAccessToken};
+            }
+            finally
+            {
+                response?.Dispose();
             }
         }
 
@@ -265,9 +269,8 @@ namespace TeltaLor.Authentication
 
         public async Task<Domain.Models.Simple> ForgotPassword(string username)
         {
-            // Username is placed in the path as given and is not URL-escaped, so reserved
-            // characters change the request.
-            using (var response = await httpClient.GetAsync(baseAddress + $"/api/mobilev2/resetpassword/{username}"))
+            // Username is escaped as one path segment, so reserved characters stay in the name.
+            using (var response = await httpClient.GetAsync(baseAddress + $"/api/mobilev2/resetpassword/{Uri.EscapeDataString(username)}"))
             {
                 if (!response.IsSuccessStatusCode)
                 {

@@ -53,7 +53,7 @@ namespace TeltaLor.HCControls
           BindableProperty.Create(nameof(CloseCommand), typeof(ICommand), typeof(ControlSettings), null, BindingMode.TwoWay);
 
         public static readonly BindableProperty SelectedProperty =
-          BindableProperty.Create(nameof(SelectedProperty), typeof(ScheduleBlock), typeof(ControlSettings), null, BindingMode.TwoWay,
+          BindableProperty.Create(nameof(Selected), typeof(ScheduleBlock), typeof(ControlSettings), null, BindingMode.TwoWay,
               propertyChanged: SelectedPropertyChanged);
 
         public static readonly BindableProperty IncreaseCoolTempCommandProperty =

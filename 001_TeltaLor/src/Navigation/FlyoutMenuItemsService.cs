@@ -20,6 +20,7 @@ namespace TeltaLor.Navigation
     {
         private readonly SourceList<FlyoutItemViewModel> menuItems = new SourceList<FlyoutItemViewModel>();
         private readonly IEnergyDataService energyDataService;
+        private DefaultPayLoad lastPayload;
 
         public FlyoutMenuItemsService(IEnergyDataService energyDataService = null)
         {
@@ -45,6 +46,10 @@ namespace TeltaLor.Navigation
                     innerList.Clear();
                     innerList.AddRange(generatedMenuItems);
                 });
+
+                // New items start enabled, so they take the rules of the last payload that arrived.
+                TurnOffFutureFeatures();
+                SetEnabledState(lastPayload);
             });
         }
 
@@ -194,6 +199,7 @@ namespace TeltaLor.Navigation
             // A null payload keeps whatever enabled states the items already have.
             if (payload == null)
                 return;
+            lastPayload = payload;
 
             SetMenuItemEnabled("Solar",
                 ShouldEnableSolarPageMenuItem(payload));

@@ -148,11 +148,11 @@ namespace TeltaLor.Services
                 {
                     var switchForUpdate = switches.Items.FirstOrDefault(@switch => @switch.Id == switchId);
 
-                    //  reflect new state in UI
-                    switchForUpdate.IsOn = enabled;
+                    //  reflect new state in UI (a switch no longer in memory has nothing to show)
+                    switchForUpdate?.IsOn = enabled;
 
                     //  add dirty flag to prevent UI race condition where refresh happens before set switch result is returned to API. 
-                    switchForUpdate.IsDirty = true;
+                    switchForUpdate?.IsDirty = true;
 
                     // This persists the toggled state so a restart restores it along with the
                     // dirty flag.

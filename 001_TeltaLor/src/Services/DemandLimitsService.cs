@@ -101,20 +101,20 @@ namespace TeltaLor.Services
 
             var apiTask = apiChannel.GetDemandLimits(gatewayId.ToString());
             var taskWithInternetCheck = ExecuteTaskWithInternetCheck(ExecuteTaskWithRetry(apiTask));
-            var response = await taskWithInternetCheck;
 
             try
             {
+                var response = await taskWithInternetCheck;
                 await SavePopups(response?.DemandLimitPage);
 
                 // A failed response with no page is turned into a page carrying the response's
-                // failure data, so callers always receive a page with Success set. Any other
-                // response is marked as successful.
+                // failure data, so callers receive a page with Success set. Any other page is
+                // marked as successful; no response, or no page on success, gives null.
                 if (response?.DemandLimitPage == null && response?.Success == false)
                 {
                     response.DemandLimitPage = response.CopySimple<DemandLimitPage>();
                 }
-                else
+                else if (response?.DemandLimitPage != null)
                 {
                     response.DemandLimitPage.Success = true;
                 }

@@ -107,21 +107,22 @@ namespace TeltaLor.Services
             var gatewayId = await energyDataService.GetGatewayId();
 
             var apiTask = apiChannel.GetDemandPriorities(gatewayId.ToString());
-            var response = await ExecuteTaskWithInternetCheck(ExecuteTaskWithRetry(apiTask));
-
-            // Popups are saved before the page is normalised and outside the try block below, so a
-            // Refit or timeout error raised here is not caught or reported.
-            await SavePopups(response?.DemandPrioritiesPage);
 
             try
             {
+                var response = await ExecuteTaskWithInternetCheck(ExecuteTaskWithRetry(apiTask));
+
+                // Popups are saved before the page is normalised.
+                await SavePopups(response?.DemandPrioritiesPage);
+
                 // A failed response with no page is turned into a page carrying the response's
-                // failure data. Any other response is marked as successful.
+                // failure data. Any other page is marked as successful; no response, or no page on
+                // success, gives null.
                 if (response?.DemandPrioritiesPage == null && response?.Success == false)
                 {
                     response.DemandPrioritiesPage = response.CopySimple<DemandPrioritiesPage>();
                 }
-                else
+                else if (response?.DemandPrioritiesPage != null)
                 {
                     response.DemandPrioritiesPage.Success = true;
                 }

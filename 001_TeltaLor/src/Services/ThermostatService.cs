@@ -71,9 +71,8 @@ namespace TeltaLor.Services
         public async Task<ThermostatsViewModel> GetThermostats(Priority priority = Priority.UserInitiated,
                                                                bool forceRefresh = false)
         {
-            // An in-memory list wins over storage and forceRefresh, so a forced refresh only
-            // reaches the network when the cache is empty.
-            if (thermostats.Count > 0) return new ThermostatsViewModel(thermostats.Items);
+            // An in-memory list wins over storage unless forceRefresh is set.
+            if (thermostats.Count > 0 && !forceRefresh) return new ThermostatsViewModel(thermostats.Items);
             await Storage.RemoveIfForced(forceRefresh, "Thermostats");
 
             // A failed fetch returns a view model with Success false and a null Thermostats, which
@@ -88,9 +87,8 @@ namespace TeltaLor.Services
                                                                             Priority priority = Priority.UserInitiated,
                                                                             bool forceRefresh = false)
         {
-            // This removes the "DefaultPayload" key, not the per-thermostat schedule key read
-            // below, so forceRefresh does not evict the cached schedule.
-            await Storage.RemoveIfForced(forceRefresh, "DefaultPayload");
+            // forceRefresh evicts the per-thermostat schedule key read below.
+            await Storage.RemoveIfForced(forceRefresh, $"ThermostatSchedule_{thermostatId}");
 
             return await Storage.GetOrFetchObject($"ThermostatSchedule_{thermostatId}",
                                          () => GetRemoteThermostatSchedule(thermostatId, priority),
@@ -143,8 +141,9 @@ namespace TeltaLor.Services
                 thermostatsViewModel.Thermostats = thermostats;
                 return thermostatsViewModel;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ErrorReportingService.TrackError(ex);
                 return new ThermostatsViewModel
                 {
                     Success = false,

@@ -72,6 +72,8 @@ namespace TeltaLor.Utils
         {
             AccessToken accessToken = await authenticationService.GetToken();
             AccessToken refreshedToken = await authenticationService.RefreshToken(accessToken);
+            // The 401 response is done with on both paths below.
+            response.Dispose();
 
             // Only a refresh result with Success false logs the user out, and the caller then gets
             // null instead of a response. A null refresh result goes on to the retry.

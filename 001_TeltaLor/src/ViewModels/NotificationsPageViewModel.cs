@@ -32,7 +32,7 @@ namespace TeltaLor.ViewModels
             this.energyDataService
                 .Notifications()
                 .SubscribeOn(TaskPoolScheduler.Default)
-                .ObserveOn(CurrentThreadScheduler.Instance)
+                .ObserveOnMainThread()
                 .Bind(out notifications)
                 .Subscribe();
             Loader.Load(Initialize);
@@ -54,8 +54,9 @@ namespace TeltaLor.ViewModels
             // The third argument is true only on refresh, unlike Initialize.
             var data = await Loader.PerformRefresh(energyDataService.GetDefaultPayload(Priority.UserInitiated, false, true));
             // Refresh only updates the state flags; the no-op hydrate leaves the list to the
-            // Notifications binding.
-            this.SafeHydrate(data?.NotificationsPage?.Notifications.ToNotificationViewModels(), _=>{});
+            // Notifications binding. A failed payload keeps the error PerformRefresh showed.
+            if (data?.Success == true)
+                this.SafeHydrate(data?.NotificationsPage?.Notifications.ToNotificationViewModels(), _=>{});
         }
     }
 }

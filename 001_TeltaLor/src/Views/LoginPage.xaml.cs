@@ -48,7 +48,7 @@ namespace TeltaLor.Views
 
 			// The panel rises until its top sits at the logo's height, leaving the logo visible;
 			// tapping the logo closes the panel.
-			ForgotPasswordPopup.TranslateTo(0, this.Height - logoHeight, AnimationSpeed, Easing.SinInOut);
+			ForgotPasswordPopup.TranslateTo(0, logoHeight, AnimationSpeed, Easing.SinInOut);
 		}
 
 		private void CancelForgotPassword_OnTapped(object sender, EventArgs e)
@@ -73,7 +73,7 @@ namespace TeltaLor.Views
 		private void ForgotPasswordEmail_OnUnfocused(object sender, FocusEventArgs e)
 		{
 			var logoHeight = Logo.Height;
-			ForgotPasswordPopup.TranslateTo(0, this.Height - logoHeight, AnimationSpeed, Easing.SinInOut);
+			ForgotPasswordPopup.TranslateTo(0, logoHeight, AnimationSpeed, Easing.SinInOut);
 		}
 	}
 }

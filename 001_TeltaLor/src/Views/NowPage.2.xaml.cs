@@ -57,6 +57,8 @@ namespace TeltaLor.Views
             DemandGaugeNeedle.Value = 0;
             DemandGauge.RadiusFactor = 1;
 
+            // The handler below is attached once per view model, not on every appearance.
+            if (_vm == BindingContext) return;
             _vm = BindingContext as ViewModels.NowPageViewModel;
             if (_vm == null) return;
 
@@ -115,7 +117,7 @@ namespace TeltaLor.Views
                     {
                         TextColor = Color.White,
                         FontAttributes = FontAttributes.Italic,
-                        Text = (demandFloat/24).ToString("0.000M", CultureInfo.InvariantCulture) +
+                        Text = (demandFloat/24).ToString("0.000", CultureInfo.InvariantCulture) +
                         $" kWh/hr \n({AppResources.Average.ToLower()})",
                     },
                 }

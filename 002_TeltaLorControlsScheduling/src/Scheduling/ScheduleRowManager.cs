@@ -13,6 +13,7 @@ namespace TeltaLor.Controls.Scheduling
 	public class ScheduleRowManager
 	{
 		private long? touchId;
+		private ScheduleBlock pressed;
 		private float pressX;
 		private int pressPosition;
 		private bool dragged;
@@ -66,6 +67,7 @@ namespace TeltaLor.Controls.Scheduling
 				case TouchActionType.Pressed:
 					if (Selected == null) return;
 					touchId = id;
+					pressed = Selected;
 					pressX = point.X;
 					pressPosition = Selected.Position;
 					dragged = false;
@@ -77,7 +79,7 @@ namespace TeltaLor.Controls.Scheduling
 					// stops the block.
 					var ticks = (int) Math.Round((point.X - pressX) / TickDistance);
 					dragged |= ticks != 0;
-					Selected.Position = Math.Clamp(pressPosition + ticks, MinimumPosition(Selected), MaximumPosition(Selected));
+					pressed.Position = Math.Clamp(pressPosition + ticks, MinimumPosition(pressed), MaximumPosition(pressed));
 					break;
 
 				case TouchActionType.Released:
@@ -85,7 +87,7 @@ namespace TeltaLor.Controls.Scheduling
 					if (touchId != id) return;
 					touchId = null;
 					if (type == TouchActionType.Released && !dragged)
-						SectionTapped?.Invoke(Selected, EventArgs.Empty);
+						SectionTapped?.Invoke(pressed, EventArgs.Empty);
 					break;
 			}
 		}

@@ -18,6 +18,8 @@ namespace TeltaLor.Tests.Support
         public AppSession(ApiServerProcess server, string dataDirectory = null)
         {
             DataDirectory = dataDirectory ?? Directory.CreateTempSubdirectory("teltalor").FullName;
+            // The previous app's process would have ended, and its background sync with it.
+            Splat.Locator.Current.GetService<TeltaLor.Sync.ISyncScheduler>()?.RemoveAll();
             Environment.SetEnvironmentVariable("TELTALOR_API_URL", server.Url);
             Environment.SetEnvironmentVariable("TELTALOR_DATA", DataDirectory);
             Platform.Init();

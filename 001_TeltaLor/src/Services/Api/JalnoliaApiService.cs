@@ -44,7 +44,7 @@ namespace TeltaLor.Services.Api
                 var client = new HttpClient(messageHandler)
                 {
                     BaseAddress = new Uri(baseAddress),
-                    Timeout = System.Threading.Timeout.InfiniteTimeSpan
+                    Timeout = TimeSpan.FromSeconds(30)
                 };
                 return RestService.For<IJalnoliaApi>(client);
             }

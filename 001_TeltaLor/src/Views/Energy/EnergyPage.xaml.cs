@@ -39,6 +39,7 @@ namespace TeltaLor.Views.Energy
             // Listeners created on each appearance are released here, before the base handler
             // runs.
             Subscriptions?.ForEach(sub => sub.Dispose());
+            Subscriptions?.Clear();
             base.OnDisappearing();
         }
 

@@ -8,7 +8,7 @@ namespace TeltaLor.Views.Scheduling
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ThermostatSchedulePage : ContentView
     {
-        public static readonly BindableProperty DataProperty = BindableProperty.Create("DataProperty", typeof(ThermostatScheduleData), typeof(ThermostatScheduleData), propertyChanged: DataPropertyChanged, defaultValue: null, defaultBindingMode: BindingMode.OneWay);
+        public static readonly BindableProperty DataProperty = BindableProperty.Create(nameof(Data), typeof(ThermostatScheduleData), typeof(ThermostatSchedulePage), propertyChanged: DataPropertyChanged, defaultValue: null, defaultBindingMode: BindingMode.OneWay);
 
         ThermostatScheduleData data;
 

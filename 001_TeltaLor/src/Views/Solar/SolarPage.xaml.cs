@@ -31,9 +31,10 @@ namespace TeltaLor.Views.Solar
         }
 
         protected override void OnDisappearing() {
-            // Disposes whatever the orientation listener and tabs registered while visible; the
-            // list is not cleared, so those entries are disposed again on the next disappearance.
+            // Disposes whatever the orientation listener and tabs registered while visible, and
+            // empties the list for the next appearance.
             Subscriptions?.ForEach((sub) => sub.Dispose());
+            Subscriptions?.Clear();
             base.OnDisappearing();
         }
 

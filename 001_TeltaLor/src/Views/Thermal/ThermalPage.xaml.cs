@@ -42,6 +42,7 @@ namespace TeltaLor.Views.Thermal
         protected override void OnDisappearing()
         {
             Subscriptions?.ForEach(sub => sub.Dispose());
+            Subscriptions?.Clear();
             base.OnDisappearing();
         }
 
