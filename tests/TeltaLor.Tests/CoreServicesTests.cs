@@ -29,6 +29,7 @@ namespace TeltaLor.Tests
 
         public CoreServicesTests()
         {
+            AppSession.EndEarlierSyncs();
             Environment.SetEnvironmentVariable("TELTALOR_API_URL", server.Url);
             Environment.SetEnvironmentVariable("TELTALOR_DATA", Directory.CreateTempSubdirectory("teltalor").FullName);
             ShinyHost.Init(new TeltaLorShinyStartup());

@@ -18,8 +18,7 @@ namespace TeltaLor.Tests.Support
         public AppSession(ApiServerProcess server, string dataDirectory = null)
         {
             DataDirectory = dataDirectory ?? Directory.CreateTempSubdirectory("teltalor").FullName;
-            // The previous app's process would have ended, and its background sync with it.
-            Splat.Locator.Current.GetService<TeltaLor.Sync.ISyncScheduler>()?.RemoveAll();
+            EndEarlierSyncs();
             Environment.SetEnvironmentVariable("TELTALOR_API_URL", server.Url);
             Environment.SetEnvironmentVariable("TELTALOR_DATA", DataDirectory);
             Platform.Init();
@@ -36,6 +35,15 @@ namespace TeltaLor.Tests.Support
         }
 
         public string DataDirectory { get; }
+
+        /// <summary>
+        /// Ends the background sync of every app and service set up so far, as their processes would
+        /// have ended with them: each registered a scheduler of its own, and the locator keeps them all.
+        /// </summary>
+        public static void EndEarlierSyncs()
+        {
+            foreach (var scheduler in Splat.Locator.Current.GetServices<TeltaLor.Sync.ISyncScheduler>()) scheduler.RemoveAll();
+        }
 
         public App App => (App)Platform.Invoke(() => Application.Current);
 
