@@ -175,9 +175,8 @@ namespace TeltaLor.Controls.Scheduling
 		                              SKCanvas canvas,
 		                              float topPadding)
 		{
-			var textBounds = new SKRect();
 			headerLabelFont.MeasureText("0",
-			                            out textBounds, headerLabelBrush);
+			                            out var textBounds, headerLabelBrush);
 			var textTop = topPadding + textBounds.Height;
 
 			// The bound is inclusive, so NumberOfTicks + 1 lines are drawn. With the default of 48
