@@ -405,8 +405,8 @@ namespace TeltaLor.Controls.Scheduling
 			// This returns true when both deltas lie strictly between -1 and 1. In that case
 			// nothing changes and previousTouchPoint is kept, so small moves add up until they
 			// pass the threshold.
-			if (IsSignificantMovement(deltaY,
-			                          deltaX)) return;
+			if (IsInsignificantMovement(deltaY,
+			                            deltaX)) return;
 			OffsetX = ClampOffsetX(deltaX);
 			previousTouchPoint = args.Location;
 		}
@@ -436,8 +436,8 @@ namespace TeltaLor.Controls.Scheduling
 			return newValue;
 		}
 
-		private bool IsSignificantMovement(float touchYDelta,
-		                                   float touchXDelta)
+		private bool IsInsignificantMovement(float touchYDelta,
+		                                     float touchXDelta)
 		{
 			return touchYDelta < 1 &&
 			       touchYDelta > -1 &&
