@@ -14,11 +14,11 @@ namespace TeltaLor.Controls.Scheduling
 		/// </summary>
 		private const float EmptyRowHeight = 100;
 
-		public ScheduleRow(string label, ScheduleRowManager manager, int index, float margin)
+		public ScheduleRow(string label, ScheduleRowManager manager, int index, float padding)
 		{
 			Label = label;
 			Manager = manager;
-			Padding = margin;
+			Padding = padding;
 			Height = manager.Blocks.Select(b => b.Height).DefaultIfEmpty(EmptyRowHeight).Max();
 			manager.Top = index * (Height + Padding);
 		}
