@@ -67,10 +67,10 @@ namespace TeltaLor
             );
             this.NavigationMenu.DataSource = dataSource;
             this.NavigationMenu.GroupHeaderTemplate = new DataTemplate(
-                () => new an { parentValues = new object[] { this.NavigationMenu, this } }.LoadDataTemplate()
+                () => new GroupHeaderTemplateLoader { parentValues = new object[] { this.NavigationMenu, this } }.LoadDataTemplate()
             );
             this.NavigationMenu.SelectedItemTemplate = new DataTemplate(
-                () => new ao { parentValues = new object[] { this.NavigationMenu, this } }.LoadDataTemplate()
+                () => new SelectedItemTemplateLoader { parentValues = new object[] { this.NavigationMenu, this } }.LoadDataTemplate()
             );
             this.NavigationMenu.ItemTemplate = this.CreateFlyoutMenuItemTemplate();
             grid.Children.Add(this.NavigationMenu);
@@ -109,8 +109,7 @@ namespace TeltaLor
                     });
             var logoutLabel = new Label
                 {
-                    Text = (string)new TranslateExtension { Format = "u", Text = "Logout" }.ProvideValue(
-                        (IServiceProvider)null),
+                    Text = (string)new TranslateExtension { Format = "u", Text = "Logout" }.ProvideValue(null),
                     VerticalOptions = LayoutOptions.Center
                 };
             logoutLabel.SetDynamicResource(VisualElement.StyleProperty, "MenuItemLabel");

@@ -4,7 +4,7 @@ namespace TeltaLor
 {
 	public partial class AppShell : Shell
 	{
-		private sealed partial class an
+		private sealed partial class GroupHeaderTemplateLoader
 		{
 			internal object[] parentValues;
 
@@ -69,11 +69,10 @@ namespace TeltaLor
 				image.Source = icon;
 				grid.Children.Add(image);
 
-				var cell = new ViewCell
+				return new ViewCell
 				{
 					View = grid
 				};
-				return cell;
 			}
 		}
 	}

@@ -10,7 +10,7 @@ namespace TeltaLor {
 	
 	public partial class AppShell : Shell {
 		
-		private sealed partial class ao
+		private sealed partial class SelectedItemTemplateLoader
 		{
 			internal object[] parentValues;
 
