@@ -64,8 +64,8 @@ namespace TeltaLor
             // authenticationService.GetToken and would otherwise capture a null field.
             RegisterAuthentication();
 
-            Locator.CurrentMutable.RegisterConstant((IPlatformChecker)new PlatformChecker(), typeof(IPlatformChecker));
-            Locator.CurrentMutable.RegisterConstant((IDialogsService)new AcrDialogsService(), typeof(IDialogsService));
+            Locator.CurrentMutable.RegisterConstant(new PlatformChecker(), typeof(IPlatformChecker));
+            Locator.CurrentMutable.RegisterConstant(new AcrDialogsService(), typeof(IDialogsService));
             Locator.CurrentMutable.RegisterConstant<IDeviceDisplay>(new DeviceDisplayImpl(TaskPoolScheduler.Default));
             Locator.CurrentMutable.RegisterConstant(new PopupDataService(), typeof(IPopupDataService));
             Locator.CurrentMutable.RegisterConstant(new PopupService(), typeof(IPopupService));
@@ -73,9 +73,9 @@ namespace TeltaLor
             navigationService = new ShellNavigationService();
             Locator.CurrentMutable.RegisterConstant(navigationService, typeof(INavigationService));
 
-            Locator.CurrentMutable.RegisterConstant((IJalnoliaApiService)new JalnoliaApiService(ApiBaseUrl, authenticationService.GetToken), typeof(IJalnoliaApiService));
+            Locator.CurrentMutable.RegisterConstant(new JalnoliaApiService(ApiBaseUrl, authenticationService.GetToken), typeof(IJalnoliaApiService));
 
-            Locator.CurrentMutable.RegisterConstant((IConnectivityService)new ConnectivityService(), typeof(IConnectivityService));
+            Locator.CurrentMutable.RegisterConstant(new ConnectivityService(), typeof(IConnectivityService));
 
             // SyncInterval is in seconds, so the scheduler runs every 60 seconds, that is once a
             // minute.
@@ -88,11 +88,11 @@ namespace TeltaLor
             controlService = new ControlService();
             Locator.CurrentMutable.RegisterConstant(controlService, typeof(IControlService));
 
-            Locator.CurrentMutable.RegisterConstant((IDemandLimitsService)new DemandLimitsService(), typeof(IDemandLimitsService));
-            Locator.CurrentMutable.RegisterConstant((IDemandPrioritiesService)new DemandPrioritiesService(), typeof(IDemandPrioritiesService));
-            Locator.CurrentMutable.RegisterConstant((IThermostatService)new ThermostatService(), typeof(IThermostatService));
+            Locator.CurrentMutable.RegisterConstant(new DemandLimitsService(), typeof(IDemandLimitsService));
+            Locator.CurrentMutable.RegisterConstant(new DemandPrioritiesService(), typeof(IDemandPrioritiesService));
+            Locator.CurrentMutable.RegisterConstant(new ThermostatService(), typeof(IThermostatService));
 
-            Locator.CurrentMutable.RegisterConstant((IFlyoutMenuItemsService)new FlyoutMenuItemsService(), typeof(IFlyoutMenuItemsService));
+            Locator.CurrentMutable.RegisterConstant(new FlyoutMenuItemsService(), typeof(IFlyoutMenuItemsService));
 
             // Shiny must already be initialised so that IPushManager and INotificationManager
             // resolve; both are registered in Splat so later code can find them through Locator.
@@ -137,8 +137,8 @@ namespace TeltaLor
         public void RegisterDataStores()
         {
             Registrations.Start("Jalnolia");
-            Locator.CurrentMutable.RegisterConstant((IDataStore)new DataStore(BlobCache.LocalMachine), typeof(IDataStore));
-            Locator.CurrentMutable.RegisterConstant((ISecureDataStore)new SecureDataStore(BlobCache.Secure), typeof(ISecureDataStore));
+            Locator.CurrentMutable.RegisterConstant(new DataStore(BlobCache.LocalMachine), typeof(IDataStore));
+            Locator.CurrentMutable.RegisterConstant(new SecureDataStore(BlobCache.Secure), typeof(ISecureDataStore));
         }
 
         public void CreateAuthenticationListener(App app)

@@ -27,7 +27,7 @@ namespace TeltaLor.Utils
 
             // Takes the third chain element, or the last one if the chain is shorter. With leaf,
             // intermediate and root, that is the root.
-            var cert = (X509Certificate2) chain.ChainElements.Cast<X509ChainElement>().Take(3).LastOrDefault()
+            var cert = chain.ChainElements.Cast<X509ChainElement>().Take(3).LastOrDefault()
                 ?.Certificate;
             // Compares the hex public key exactly. A policy error, a missing element, or any other
             // key rejects the connection.
