@@ -254,9 +254,9 @@ namespace TeltaLor
         /// </summary>
         private async Task HandleLastSessionCrashed()
         {
-            var crashesHandled = await Crashes.HasCrashedInLastSessionAsync();
+            var crashedInLastSession = await Crashes.HasCrashedInLastSessionAsync();
 
-            if (crashesHandled)
+            if (crashedInLastSession)
             {
                 var crashReport = await Crashes.GetLastSessionCrashReportAsync();
                 var log = BuildCrashLog(crashReport);

@@ -18,10 +18,10 @@ namespace TeltaLor
         {
             // Runs at user-initiated priority so the load is scheduled ahead of background
             // requests.
-            var thermostatsComplex = await thermostatService.GetThermostats(Priority.UserInitiated, false);
-            if (thermostatsComplex.Success)
+            var thermostatsResult = await thermostatService.GetThermostats(Priority.UserInitiated, false);
+            if (thermostatsResult.Success)
             {
-                var thermostats = thermostatsComplex?.Thermostats?.ToList();
+                var thermostats = thermostatsResult?.Thermostats?.ToList();
                 if (thermostats != null && thermostats.Count == 1)
                 {
                     var firstThermostat = thermostats.FirstOrDefault();
@@ -38,7 +38,7 @@ namespace TeltaLor
                 ((AppShellViewModel)BindingContext).SynchronizeSelectedWithNavigationService();
                 // On failure the menu selection is first resynchronised with the current page, so
                 // the flyout does not show an item that was never opened.
-                dialogsService.ShowErrorToast(thermostatsComplex.Message);
+                dialogsService.ShowErrorToast(thermostatsResult.Message);
             }
         }
     }
