@@ -24,8 +24,7 @@ namespace TeltaLor.Data
             // and the read still raises the cache's not-found error.
             if (!KeyExists(key))
             {
-                var nullValue = Observable.Return<T>(default);
-                return nullValue;
+                return Observable.Return<T>(default);
             }
 
             return storage.GetObject<T>(key);

@@ -93,8 +93,7 @@ namespace TeltaLor.Utils
                 loader.ShowError = true;
 
                 // Null result seems to cause problems so we're returning an error state result.
-                TResult ret = new TResult { Success = false, Message = e.Message };
-                return ret;
+                return new TResult { Success = false, Message = e.Message };
             }
             finally
             {
