@@ -24,7 +24,7 @@ namespace TeltaLor.ViewModels.Scheduling
         ThermostatScheduleData vacationScheduleData;
         string title;
 
-        ThermostatScheduleResponse scheduleData;
+        ThermostatScheduleResponse scheduleResponse;
 
         public ThermostatScheduleData NormalScheduleData
         {
@@ -93,7 +93,7 @@ namespace TeltaLor.ViewModels.Scheduling
         {
             // Kept so that an upload can copy the device identity fields from the last loaded
             // schedule.
-            scheduleData = response;
+            scheduleResponse = response;
 
             NormalScheduleData = new ThermostatScheduleData
             {
@@ -116,17 +116,17 @@ namespace TeltaLor.ViewModels.Scheduling
 
         async Task UploadThermostatSchedule(UploadThermostatsRequest uploadRequest)
         {
-            // This needs a completed load, because scheduleData stays null until Hydrate has run.
-            TstatSchedule thermostatScheduleData = scheduleData.TStatSchedule;
+            // This needs a completed load, because scheduleResponse stays null until Hydrate has run.
+            TstatSchedule loadedSchedule = scheduleResponse.TStatSchedule;
 
             // Only the two schedules come from the request. Identity, name and the conversion flag
             // come from the loaded schedule.
             var request = new TstatSchedule
             {
-                TstatGuid = thermostatScheduleData.TstatGuid,
-                ConversionSupported = thermostatScheduleData.ConversionSupported,
-                GatewayGuid = thermostatScheduleData.GatewayGuid,
-                Name = thermostatScheduleData.Name,
+                TstatGuid = loadedSchedule.TstatGuid,
+                ConversionSupported = loadedSchedule.ConversionSupported,
+                GatewayGuid = loadedSchedule.GatewayGuid,
+                Name = loadedSchedule.Name,
                 Normal = uploadRequest.Normal,
                 Vacation = uploadRequest.Vacation
             };
@@ -138,7 +138,7 @@ namespace TeltaLor.ViewModels.Scheduling
                 dialogsService.ShowSuccessToast(result.Message);
                 // The cached schedule is dropped only after a successful upload, so the next fetch
                 // does not serve the old one.
-                await thermostatService.InvalidateCachedValue(thermostatScheduleData.TstatGuid);
+                await thermostatService.InvalidateCachedValue(loadedSchedule.TstatGuid);
                 return;
             }
 
