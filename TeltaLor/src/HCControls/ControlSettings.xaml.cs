@@ -273,11 +273,11 @@ namespace TeltaLor.HCControls
             var stroke = radius * 0.065f;
 
             radius = radius - (int)stroke - 10;
-            var blueCircleRadius = radius * 0.6f;
+            var innerCircleRadius = radius * 0.6f;
             //Outer circle
             canvas.DrawCircle(0, 0, radius, new SKPaint { Color = Blue, IsAntialias = true });
             //Inner circle
-            canvas.DrawCircle(0, 0, blueCircleRadius, new SKPaint { Color = SKColors.White, IsAntialias = true });
+            canvas.DrawCircle(0, 0, innerCircleRadius, new SKPaint { Color = SKColors.White, IsAntialias = true });
 
             var heatAngle = ConvertValueToAngle(Selected.HeatTemp);
             var coolAngle = ConvertValueToAngle(Selected.CoolTemp);
@@ -290,7 +290,7 @@ namespace TeltaLor.HCControls
                 // This skips 160°–200°, matching the angles no value maps to.
                 if (i <= 150 || i >= 210)
                 {
-                    canvas.DrawLine(0, -radius + 20, 0, -blueCircleRadius - 40, whiteFillPaint);
+                    canvas.DrawLine(0, -radius + 20, 0, -innerCircleRadius - 40, whiteFillPaint);
 
                     if (heatAngle == i)
                     {
