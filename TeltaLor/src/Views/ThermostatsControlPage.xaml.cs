@@ -10,7 +10,7 @@ using Xamarin.Forms.Xaml;
 namespace TeltaLor.Views
 {
 	/// <summary>
-	/// Xmal partial class for ThermostatsControlPage
+	/// XAML partial class for ThermostatsControlPage
 	/// </summary>
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ThermostatsControlPage : ContentView
